@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BringToFront : MonoBehaviour {
+
+    void OnEnable() {
+        transform.SetAsLastSibling();
+    }
+}
