@@ -44,6 +44,7 @@ public class GashaManager : MonoBehaviour
 			Debug.Log("Goldslimes amount:"+ GameManager.Instance._playerData.myPrizes["GoldSlime"].amount);
 			if (freeTicket)
 			{
+				AdsManager.Instance.isUsingFreeTicket = false;
 				output = true;
 			}
 			else if (GameManager.Instance._playerData.myPrizes["GoldSlime"].amount >= 200)
@@ -127,7 +128,7 @@ public class GashaManager : MonoBehaviour
 				{
 					prizeName = string.Copy(entry.Key);
 					Debug.Log("PRIZE is: " + prizeName);
-					if (GameManager.Instance._playerData.myBuildings[entry.Key].locked)
+					if (!GameManager.Instance._playerData.myBuildings[entry.Key].locked)
 					{
 						isDuplicate = true;
 					}
@@ -154,7 +155,7 @@ public class GashaManager : MonoBehaviour
 				{
 					prizeName = string.Copy(entry.Key);
 					Debug.Log("PRIZE is: " + prizeName);
-					if (GameManager.Instance._playerData.myCities[entry.Key].locked)
+					if (!GameManager.Instance._playerData.myCities[entry.Key].locked)
 					{
 						isDuplicate = true;
 					}
@@ -336,7 +337,7 @@ public class GashaManager : MonoBehaviour
 				{
 					prizeName = string.Copy(entry.Key);
 					Debug.Log("PRIZE is: " + prizeName);
-					if (GameManager.Instance._playerData.myBuildings[entry.Key].locked)
+					if (!GameManager.Instance._playerData.myBuildings[entry.Key].locked)
 					{
 						isDuplicate = true;
 					}
@@ -362,7 +363,7 @@ public class GashaManager : MonoBehaviour
 				{
 					prizeName = string.Copy(entry.Key);
 					Debug.Log("PRIZE is: " + prizeName);
-					if (GameManager.Instance._playerData.myCities[entry.Key].locked)
+					if (!GameManager.Instance._playerData.myCities[entry.Key].locked)
 					{
 						isDuplicate = true;
 					}

@@ -629,6 +629,10 @@ public class ResultPanel : MonoBehaviour
 					goldSlimeValue.text = "30";
 					goldSlimeValue.font = LanguageManager.Instance.GetFont (1);
 					GameManager.Instance._playerData.myCities [GameManager.Instance.GetLevel ()].beaten = true;
+					foreach (KeyValuePair<string, PowerupData> powerup in GameManager.Instance._gameData.powerups) {
+						if (powerup.Value.unlocksAfter.TrueForAll (city => GameManager.Instance._playerData.myCities [city].beaten))
+							GameManager.Instance._playerData.myPowerups [powerup.Key].locked = false;
+					}
 				} else if (finalScore >= GameManager.Instance._gameData.cities [GameManager.Instance.GetLevel ()].scoreThresholds [1]) {
 					// Give Big Gold Slime Reward
 					GameManager.Instance._playerData.myPrizes ["GoldSlime"].locked = true;

@@ -40,9 +40,11 @@ public class SlimeEat : MonoBehaviour
 
     public void PlayWideBiteSound()
     {
+        SFXManager.Instance.PlayClip("WideBite");
     }
 
     public void PlayWideBurpSound()
     {
+        SFXManager.Instance.PlayClip("WideBurp");
     }
 }

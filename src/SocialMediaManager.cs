@@ -82,12 +82,12 @@ public class SocialMediaManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each call adds exactly one step to the achievement.
+    /// Adds `amount` steps in a single call.
     /// </summary>
     public void SocialSlimeSlayer(int amount)
     {
         if (IsInitialized && Social.localUser.authenticated) {
-            PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_SLIME_EATER_ID", 1, (bool success) => {
+            PlayGamesPlatform.Instance.IncrementAchievement("ACHIEVEMENT_SLIME_EATER_ID", amount, (bool success) => {
                 return;
             });
         }

@@ -14,9 +14,9 @@ public class Targetable : MonoBehaviour {
         GameManager.Instance.perfect = false;
         if (DmgAnimations.Count > 0)
         {
-            // Integer division runs before the +1. For example, 3 stages gives step 34, and stage
-            // i shows once health falls below 34*i percent.
-            int step = 100 / DmgAnimations.Count + 1;
+            // The stages split the health evenly. For example, 3 stages gives step 25, and stage
+            // i shows once health falls below 25*i percent.
+            int step = 100 / (DmgAnimations.Count + 1);
             for (int i = 1; i <= DmgAnimations.Count; i++)
             {
                 if (Heatlh.Value / Heatlh.MaxValue * 100 < step * i)

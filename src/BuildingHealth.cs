@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BuildingHealth : MonoBehaviour
+{
+	public float Value;
+	public float MaxValue;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GoldUpdate : MonoBehaviour
+{
+	public Text goldText;
+
+	public void UpdateGold()
+	{
+		goldText.text = GameManager.Instance._playerData.myPrizes["GoldSlime"].amount.ToString();
+	}
+}

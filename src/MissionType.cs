@@ -1,0 +1,5 @@
+[System.Serializable]
+public class MissionType
+{
+	public string name;
+}
