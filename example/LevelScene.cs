@@ -64,6 +64,7 @@ static class LevelScene
 		GoldMultiplierButton multiplier = null;
 		results.AdsButton = Host.Button("AdsButton", page, () => multiplier.ShowAds()).gameObject;
 		multiplier = results.AdsButton.AddComponent<GoldMultiplierButton>();
+		results.AdsButton.SetActive(false);
 		Tutorial3Manager tutorial3 = Host.Add<Tutorial3Manager>("Tutorial3Panel", page);
 		results.tutorial3Panel = tutorial3.tutorial3Panel = tutorial3.gameObject;
 		Host.Button("Tutorial3Next", tutorial3.gameObject, tutorial3.NextStep);

@@ -13,7 +13,7 @@ public static class SplashScene
 		"Applause", "BlimpSound", "ButtonClick", "Confetti", "ContinentCleared", "Drone", "Freeze", "GPrizeTicket",
 		"MissionClaimRip", "MrMissileRun", "Purchase", "ResultsButton", "ResultsSpin", "Shield1", "WMBeep",
 		"WMOpenPanel", "WMStartLevel", "WeatherCloudy", "WeatherInfiniteNumber", "WeatherPartly", "WeatherRainy",
-		"WeatherRegular", "WeatherSlow", "WeatherSunny", "WideBite", "WideBurp", "missileLaunching",
+		"WeatherRegular", "WeatherSlow", "WeatherSunny", "WideBite", "WideBurp", "missileLaunching", "SlimeEat",
 	};
 
 	static readonly string[] Music = { "HeroTheme" };
@@ -22,7 +22,9 @@ public static class SplashScene
 	{
 		Host.Add<SplashAnimation>("Splash");
 		Host.Add<GameManager>("GameManager");
-		Host.Add<MainManager>("MainManager");
+		MainManager main = Host.Add<MainManager>("MainManager");
+		main.softLoadingPanel = Host.Obj("softLoadingPanel", main.gameObject);
+		main.softLoadingPanel.SetActive(false);
 		LanguageManager language = Host.Add<LanguageManager>("LanguageManager");
 		language.fonts = new List<Font>();
 		for (int i = 0; i < 4; i++) language.fonts.Add(new Font { name = "Font" + i });

@@ -239,7 +239,8 @@ public class GashaManager : MonoBehaviour
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
 					prizeName = string.Copy(entry.Key);
-					amount = entry.Value.winnableAmounts[UnityEngine.Random.Range(0, entry.Value.winnableAmounts.Count)];
+					bundleIndex = UnityEngine.Random.Range(0, entry.Value.winnableAmounts.Count);
+					amount = entry.Value.winnableAmounts[bundleIndex];
 					GameManager.Instance._playerData.myPrizes[entry.Key].locked = false;
 					GameManager.Instance._playerData.myPrizes[entry.Key].amount += amount;
 					break;
@@ -446,7 +447,8 @@ public class GashaManager : MonoBehaviour
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
 					prizeName = string.Copy(entry.Key);
-					amount = entry.Value.winnableAmounts[UnityEngine.Random.Range(0, entry.Value.winnableAmounts.Count)];
+					bundleIndex = UnityEngine.Random.Range(0, entry.Value.winnableAmounts.Count);
+					amount = entry.Value.winnableAmounts[bundleIndex];
 					GameManager.Instance._playerData.myPrizes[entry.Key].locked = false;
 					GameManager.Instance._playerData.myPrizes[entry.Key].amount += amount;
 					break;

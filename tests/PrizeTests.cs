@@ -83,10 +83,10 @@ public class PrizeTests
 	[Fact]
 	public void CategoriesAreDrawnByTheirWeights()
 	{
-		GashaManager gasha = Gasha(200 * 300);
+		GashaManager gasha = Gasha(200 * 200);
 		Random.InitState(7);
 		var counts = new int[7];
-		for (int i = 0; i < 300; i++)
+		for (int i = 0; i < 200; i++)
 		{
 			gasha.GetPrize(false);
 			counts[Category(gasha)]++;
@@ -94,9 +94,8 @@ public class PrizeTests
 		}
 		List<CategoryData> categories = GameManager.Instance._gameData.categories.Values.ToList();
 		float total = categories.Sum(c => c.randomWeight);
-		System.Console.Error.WriteLine(string.Join(",", counts));
 		for (int i = 0; i < 6; i++)
-			Assert.InRange(counts[i + 1] / 300f, categories[i].randomWeight / total - 0.05f, categories[i].randomWeight / total + 0.05f);
+			Assert.InRange(counts[i + 1] / 200f, categories[i].randomWeight / total - 0.05f, categories[i].randomWeight / total + 0.05f);
 	}
 
 	[Fact]

@@ -29,7 +29,7 @@ public class ShopTests
 		GameManager.Instance.SetLevel("NewYork");
 		TestGame.Do("load Level1", "wait 0.1");
 		GameManager.Instance.EndGame(true);
-		TestGame.Do("send ResultPanel OnIntroAnimationFinished", "send ResultPanel FrontPaperFlipAnimationFinished", "wait 2");
+		TestGame.Do("wait 0.1", "send ResultPanel OnIntroAnimationFinished", "send ResultPanel FrontPaperFlipAnimationFinished", "wait 2");
 	}
 
 	class PaidStore : Store
