@@ -197,9 +197,14 @@ public static class Host
 		var own = new StringBuilder(new string(' ', depth * 2) + t.name);
 		Text text = t.GetComponent<Text>();
 		Button button = t.GetComponent<Button>();
-		bool shows = text != null && text.enabled && text.text != "" || button != null;
+		bool shows = true;
 		if (text != null && text.text != "") own.Append(" \"" + text.text.Replace("\n", "\\n") + "\"");
 		if (button != null) own.Append(button.interactable ? " [button]" : " [button, disabled]");
+		if (t.GetComponent<SpriteRenderer>() != null && Camera.main != null)
+		{
+			Vector3 pixel = Camera.main.WorldToScreenPoint(t.position);
+			own.Append(" at " + Math.Round(pixel.x) + " " + Math.Round(pixel.y));
+		}
 		var below = new StringBuilder();
 		foreach (Transform child in t)
 			if (child.gameObject.activeInHierarchy) shows |= Show(child, depth + 1, below);

@@ -47,12 +47,18 @@ static class LevelScene
 		panels.tutorialPanel = tutorial1.gameObject;
 		tutorial1.textPanel = Host.Obj("TextPanel", tutorial1.gameObject);
 		Host.Button("Tutorial1Next", tutorial1.textPanel, tutorial1.NextStep);
+		tutorial1.newspaper2 = Hidden("newspaper2", tutorial1.gameObject);
+		tutorial1.newspaper3 = Hidden("newspaper3", tutorial1.gameObject);
+		tutorial1.flyingPanel = Hidden("flyingPanel", tutorial1.gameObject);
 		tutorial1.gameObject.SetActive(level == "Tutorial1");
 
 		Tutorial2Manager tutorial2 = Host.Add<Tutorial2Manager>("Tutorial2Panel", canvas);
 		panels.tutorial2Panel = tutorial2.tutorial2Panel = tutorial2.gameObject;
 		tutorial2.textPanel = Host.Obj("TextPanel", tutorial2.gameObject);
 		Host.Button("Tutorial2Next", tutorial2.textPanel, tutorial2.GenericNextStep);
+		tutorial2.pointer = Hidden("pointer", tutorial2.gameObject);
+		tutorial2.pointer2 = Hidden("pointer2", tutorial2.gameObject);
+		tutorial2.pointer3 = Hidden("pointer3", tutorial2.gameObject);
 		tutorial2.gameObject.SetActive(level == "Tutorial2");
 
 		ResultPanel results = Host.Add<ResultPanel>("ResultPanel", canvas);
@@ -118,6 +124,13 @@ static class LevelScene
 		Pool(pools, gold.gameObject, SceneValues.GoldSlimes);
 		Pool(pools, Host.Obj("Drone"), SceneValues.Gifts);
 		Pool(pools, Host.Obj("Shield"), SceneValues.Gifts);
+	}
+
+	static GameObject Hidden(string name, GameObject parent)
+	{
+		GameObject go = Host.Obj(name, parent);
+		go.SetActive(false);
+		return go;
 	}
 
 	static Button PowerUp(string name, GameObject hud, PowerUpsManager powerUps, out GameObject amount)

@@ -33,7 +33,7 @@ namespace UnityEngine
                 if (pair.Key is Transform t)
                 {
                     var c = (Transform)pair.Value;
-                    c.localPosition = t.localPosition; c.localRotation = t.localRotation; c.localScale = t.localScale;
+                    c.localPosition = t.localPosition; c.rotation = t.rotation; c.localScale = t.localScale;
                 }
             EngineHost.Awaken(map.Values.OfType<Component>().ToArray());
             return map[original];
@@ -42,7 +42,7 @@ namespace UnityEngine
         static GameObject CloneTree(Transform source, Transform parent, Dictionary<Object, Object> map)
         {
             var transform = (Transform)Activator.CreateInstance(source.GetType(), true);
-            var go = new GameObject(source.name, transform) { active = source.gameObject.active, tag = source.gameObject.tag };
+            var go = new GameObject(source.name, transform) { active = source.gameObject.active };
             map[source.gameObject] = go;
             map[source] = transform;
             if (parent != null) { transform.parentTransform = parent; parent.children.Add(transform); }
@@ -63,7 +63,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool engineState = t.Assembly == typeof(Cloner).Assembly;
-                    if (f.IsNotSerialized || !(engineState || f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || !(engineState || f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
                     object value = Copy(f.GetValue(from), map);
                     if (value != Skip) f.SetValue(to, value);
                 }
@@ -84,7 +84,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (!value.GetType().IsSerializable || value.GetType().Assembly == typeof(object).Assembly) return Skip;
+            if (!value.GetType().IsDefined(typeof(SerializableAttribute), false) || value.GetType().Assembly == typeof(object).Assembly) return Skip;
             object clone = Activator.CreateInstance(value.GetType(), true);
             CopyFields(value, clone, map);
             return clone;

@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
@@ -58,8 +56,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
-
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
     }
 
     public sealed class WaitForSeconds

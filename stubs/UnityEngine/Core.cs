@@ -10,12 +10,11 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float timeScale = 1;
     }
 
-    public enum KeyCode { None, Return, Escape, Space }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -94,8 +93,6 @@ namespace UnityEngine
             prefs[key] = value;
             File.WriteAllText(FilePath, JsonSerializer.Serialize(prefs));
         }
-
-        public static bool HasKey(string key) { return Read().ContainsKey(key); }
 
         public static void Save() { }
     }

@@ -77,7 +77,6 @@ namespace UnityEngine
         public static void Frame(float seconds)
         {
             frame++;
-            Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
             keysDown.Clear(); keysDown.UnionWith(keysPressed); keysPressed.Clear();
@@ -212,8 +211,6 @@ namespace UnityEngine
             Step(coroutine);
             return coroutine;
         }
-
-        internal static void StopCoroutines(MonoBehaviour owner) { coroutines.RemoveAll(c => c.owner == owner); }
 
         static void Advance(Coroutine c)
         {

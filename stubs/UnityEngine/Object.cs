@@ -32,14 +32,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            T clone = Instantiate(original);
-            GameObject go = clone as GameObject ?? (clone as Component)?.gameObject;
-            go.transform.SetParent(parent, false);
-            return clone;
-        }
-
         public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 
         public static void Destroy(Object obj) { EngineHost.Destroy(obj); }

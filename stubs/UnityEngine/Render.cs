@@ -53,7 +53,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
-        public float pitch = 1, volume = 1;
+        public float pitch = 1;
         public bool loop;
 
         public bool isPlaying { get; private set; }

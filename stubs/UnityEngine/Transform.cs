@@ -11,10 +11,10 @@ namespace UnityEngine
         [System.NonSerialized] internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
+        public Quaternion rotation = Quaternion.identity;
+        public Vector3 localScale = new Vector3(1, 1, 1);
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
@@ -35,13 +35,9 @@ namespace UnityEngine
             set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
         }
 
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-
         public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index) { return children[index]; }
-
-        public Transform Find(string childName) { return children.Find(c => c.name == childName); }
 
         public void SetAsLastSibling()
         {
@@ -56,6 +52,5 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition;
     }
 }
