@@ -6,12 +6,11 @@ using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 public class CloudSaveTests
 {
 	static GameManager Game { get { return GameManager.Instance; } }
-
-	static PlayerData Player { get { return Game._playerData; } }
 
 	static string Slot { get { return Path.Combine(Application.persistentDataPath, "PlayGamesSaves", "savefile"); } }
 

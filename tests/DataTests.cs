@@ -5,11 +5,10 @@ using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestGame;
 
 public class DataTests
 {
-	static PlayerData Player { get { return GameManager.Instance._playerData; } }
-
 	[Fact]
 	public void StartLoadsNewPlayerThenSplashOpensMainMenu()
 	{

@@ -2,11 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class PrizeTests
 {
-	static PlayerData Player { get { return GameManager.Instance._playerData; } }
-
 	static int Gold { get { return Player.myPrizes["GoldSlime"].amount; } set { Player.myPrizes["GoldSlime"].amount = value; } }
 
 	static GashaManager Gasha(int gold)

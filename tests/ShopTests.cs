@@ -4,13 +4,10 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestGame;
 
 public class ShopTests
 {
-	static PlayerData Player { get { return GameManager.Instance._playerData; } }
-
-	static string Text(string key) { return LanguageManager.Instance.GetText(key); }
-
 	static CreateShopScrollList Shop(int gold = 0)
 	{
 		TestGame.Start();

@@ -29,5 +29,10 @@ public static class TestGame
 		foreach (string command in commands) Host.Run(command);
 	}
 
+	public static PlayerData Player { get { return GameManager.Instance._playerData; } }
+
+	/// <summary>The chosen language's text for a key.</summary>
+	public static string Text(string key) { return LanguageManager.Instance.GetText(key); }
+
 	public static GameObject Find(string name) { return EngineHost.FindAny(name); }
 }

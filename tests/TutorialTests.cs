@@ -4,12 +4,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 public class TutorialTests
 {
 	static GameManager Game { get { return GameManager.Instance; } }
-
-	static string Text(string key) { return LanguageManager.Instance.GetText(key); }
 
 	static Vector3[] Slimes() { return ObjectPools.Instance.dictList["Slime"].Where(s => s.activeSelf).Select(s => s.transform.position).ToArray(); }
 

@@ -8,13 +8,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 public class WorldMapTests
 {
-	static PlayerData Player { get { return GameManager.Instance._playerData; } }
-
-	static string Text(string key) { return LanguageManager.Instance.GetText(key); }
-
 	static void Map(bool tutorial = false)
 	{
 		TestGame.Start();
