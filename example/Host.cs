@@ -98,7 +98,8 @@ public static class Host
 		foreach (Transform child in go.transform) Blanks(child.gameObject);
 	}
 
-	static object Blank(Type type, string name, GameObject parent)
+	/// <summary>A blank of that kind: a child object named after the field, or an asset.</summary>
+	public static object Blank(Type type, string name, GameObject parent)
 	{
 		if (type == typeof(GameObject)) return Obj(name, parent);
 		if (typeof(Component).IsAssignableFrom(type))

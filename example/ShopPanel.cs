@@ -98,8 +98,7 @@ public static class ShopPanel
 		foreach (string name in fields)
 		{
 			FieldInfo field = typeof(CreateShopScrollList).GetField(name);
-			GameObject go = Host.Obj(name, panel);
-			field.SetValue(shop, field.FieldType == typeof(GameObject) ? go : (object)go.AddComponent(field.FieldType));
+			field.SetValue(shop, Host.Blank(field.FieldType, name, panel));
 		}
 	}
 }

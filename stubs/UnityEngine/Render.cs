@@ -58,9 +58,10 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
 
+        /// <summary>The clips are blank placeholders of no length: only a looping one keeps playing.</summary>
         public void Play()
         {
-            isPlaying = true;
+            isPlaying = loop;
             if (clip != null) Console.WriteLine("[sound] " + clip.name);
         }
 
