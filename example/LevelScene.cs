@@ -7,7 +7,6 @@ static class LevelScene
 {
 	public static void Build()
 	{
-		string level = GameManager.Instance.GetLevel();
 		Host.Add<Camera>("Main Camera");
 		PanelManager panels = Host.Add<PanelManager>("PanelManager");
 		GameObject canvas = panels.gameObject;
@@ -50,7 +49,7 @@ static class LevelScene
 		tutorial1.newspaper2 = Hidden("newspaper2", tutorial1.gameObject);
 		tutorial1.newspaper3 = Hidden("newspaper3", tutorial1.gameObject);
 		tutorial1.flyingPanel = Hidden("flyingPanel", tutorial1.gameObject);
-		tutorial1.gameObject.SetActive(level == "Tutorial1");
+		tutorial1.gameObject.SetActive(false);
 
 		Tutorial2Manager tutorial2 = Host.Add<Tutorial2Manager>("Tutorial2Panel", canvas);
 		panels.tutorial2Panel = tutorial2.tutorial2Panel = tutorial2.gameObject;
@@ -59,7 +58,7 @@ static class LevelScene
 		tutorial2.pointer = Hidden("pointer", tutorial2.gameObject);
 		tutorial2.pointer2 = Hidden("pointer2", tutorial2.gameObject);
 		tutorial2.pointer3 = Hidden("pointer3", tutorial2.gameObject);
-		tutorial2.gameObject.SetActive(level == "Tutorial2");
+		tutorial2.gameObject.SetActive(false);
 
 		ResultPanel results = Host.Add<ResultPanel>("ResultPanel", canvas);
 		GameObject page = results.gameObject;
@@ -121,9 +120,18 @@ static class LevelScene
 		Pool(pools, explosion.gameObject, SceneValues.Explosions);
 		GoldSlime gold = Host.Add<GoldSlime>("GoldSlime");
 		gold.speed = SceneValues.GoldSlimeSpeed;
+		gold.gameObject.AddComponent<SpriteRenderer>();
 		Pool(pools, gold.gameObject, SceneValues.GoldSlimes);
-		Pool(pools, Host.Obj("Drone"), SceneValues.Gifts);
-		Pool(pools, Host.Obj("Shield"), SceneValues.Gifts);
+		Drone drone = Host.Add<Drone>("Drone");
+		drone.speed = SceneValues.DroneSpeed;
+		drone.blastRadius = SceneValues.DroneBlastRadius;
+		drone.height = SceneValues.DroneHeight;
+		drone.gameObject.AddComponent<SpriteRenderer>();
+		Pool(pools, drone.gameObject, SceneValues.Gifts);
+		Shield shield = Host.Add<Shield>("Shield");
+		shield.duration = SceneValues.ShieldTime;
+		shield.gameObject.AddComponent<SpriteRenderer>();
+		Pool(pools, shield.gameObject, SceneValues.Gifts);
 	}
 
 	static GameObject Hidden(string name, GameObject parent)

@@ -14,6 +14,10 @@ static class SceneValues
 	public const float ExplosionDuration = 1;
 	public const float GoldSlimeSpeed = 2;
 	public const string EatingSound = "SlimeEat";
+	public const float DroneSpeed = 4;
+	public const float DroneBlastRadius = 1.5f;
+	public const float DroneHeight = 0.4f;
+	public const float ShieldTime = 10;
 
 	// pool sizes
 	public const int Buildings = 1;

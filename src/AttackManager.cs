@@ -33,11 +33,11 @@ public class AttackManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A building has fallen: the level is lost when none stands.
+	/// A building has fallen or been eaten: the level is lost once the last one has been eaten.
 	/// </summary>
 	public void TargetableDestroyed()
 	{
-		if (GameManager.Instance.IsPlaying && StandingBuilding() == null)
+		if (GameManager.Instance.IsPlaying && LevelManager.Instance.buildingsInLevel.Count == 0)
 		{
 			GameManager.Instance.EndGame(false);
 		}
@@ -60,15 +60,20 @@ public class AttackManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sends a wave once the last one is cleared. Infinite has no last wave, Tutorial1 no slimes,
-	/// Tutorial2 one wave and its own end.
+	/// Sends a wave once the last one is cleared. Infinite has no last wave, Tutorial1 no waves, so
+	/// its level ends at once, Tutorial2 one wave and its own end.
 	/// </summary>
 	void Update()
 	{
 		GameManager gm = GameManager.Instance;
 		string level = gm.GetLevel();
-		if (!gm.IsPlaying || level == "Tutorial1")
+		if (!gm.IsPlaying)
 		{
+			return;
+		}
+		if (level == "Tutorial1")
+		{
+			gm.EndGame(true);
 			return;
 		}
 		foreach (GameObject slime in ObjectPools.Instance.dictList["Slime"])

@@ -44,7 +44,7 @@ public class BaseSlime : MonoBehaviour
 
 	/// <summary>
 	/// Walks to its building, or another standing one once it has fallen, and there bites it once
-	/// a second.
+	/// a second, unless a shield guards it.
 	/// </summary>
 	void Update()
 	{
@@ -69,7 +69,10 @@ public class BaseSlime : MonoBehaviour
 		if (biteTimer >= 1)
 		{
 			biteTimer -= 1;
-			building.TakeDamage(damage);
+			if (!Shield.Guards(building))
+			{
+				building.TakeDamage(damage);
+			}
 		}
 	}
 }

@@ -73,12 +73,32 @@ public class LevelManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A tap fires a ready silo at that point, unless the pause panel covers the level. In Tutorial2
+	/// it is the shot that steps 3 and 9 wait for, and fires only while touch is not blocked.
+	/// </summary>
 	void Update()
 	{
 		string level = GameManager.Instance.GetLevel();
-		if (!Input.GetMouseButtonDown(0) || !GameManager.Instance.IsPlaying || level == "Tutorial1" || (level == "Tutorial2" && Tutorial2Manager.Instance.blockTouch))
+		if (!Input.GetMouseButtonDown(0) || !GameManager.Instance.IsPlaying || level == "Tutorial1" || PanelManager.Instance.pausePanel.activeInHierarchy)
 		{
 			return;
+		}
+		if (level == "Tutorial2")
+		{
+			Tutorial2Manager tutorial = Tutorial2Manager.Instance;
+			if (tutorial.fireShot)
+			{
+				tutorial.NextStep(3);
+			}
+			if (tutorial.fireVolley)
+			{
+				tutorial.NextStep(9);
+			}
+			if (tutorial.blockTouch)
+			{
+				return;
+			}
 		}
 		Vector3 point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		foreach (GameObject silo in ObjectPools.Instance.dictList["silo1biped"])

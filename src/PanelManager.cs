@@ -144,6 +144,8 @@ public class PanelManager : MonoBehaviour
                     if (GameManager.Instance._playerData.showDroneCS && won)
                     {
                         cutScenePanel.SetActive(true);
+                        GameManager.Instance._playerData.showDroneCS = false;
+                        MainManager.Instance.Save();
                     }
                     else
                     {
@@ -154,6 +156,8 @@ public class PanelManager : MonoBehaviour
                     if (GameManager.Instance._playerData.showShieldCS && won)
                     {
                         cutScenePanel.SetActive(true);
+                        GameManager.Instance._playerData.showShieldCS = false;
+                        MainManager.Instance.Save();
                     }
                     else
                     {
@@ -164,6 +168,8 @@ public class PanelManager : MonoBehaviour
                     if (GameManager.Instance._playerData.showFreezeCS && won)
                     {
                         cutScenePanel.SetActive(true);
+                        GameManager.Instance._playerData.showFreezeCS = false;
+                        MainManager.Instance.Save();
                     }
                     else
                     {
@@ -177,6 +183,8 @@ public class PanelManager : MonoBehaviour
                         && won)
                     {
                         cutScenePanel.SetActive(true);
+                        GameManager.Instance._playerData.showEndingCS = false;
+                        MainManager.Instance.Save();
                     }
                     else
                     {
@@ -190,6 +198,8 @@ public class PanelManager : MonoBehaviour
                         && won)
                     {
                         cutScenePanel.SetActive(true);
+                        GameManager.Instance._playerData.showEndingCS = false;
+                        MainManager.Instance.Save();
                     }
                     else
                     {
@@ -203,6 +213,8 @@ public class PanelManager : MonoBehaviour
                         && won)
                     {
                         cutScenePanel.SetActive(true);
+                        GameManager.Instance._playerData.showEndingCS = false;
+                        MainManager.Instance.Save();
                     }
                     else
                     {

@@ -38,6 +38,7 @@ public class SiloMissile : MonoBehaviour
 				gold.SetActive(false);
 				GameManager.Instance.goldCollected++;
 				GameManager.Instance._playerData.myPrizes["GoldSlime"].amount++;
+				GoldPanelManager.Instance.UpdateGoldDisplay();
 			}
 		}
 		GameManager.Instance.IncCombo(Mathf.Min(killed, 4));

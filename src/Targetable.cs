@@ -84,6 +84,7 @@ public class Targetable : MonoBehaviour {
     {
         // Removed from the level's list before it is deactivated.
         LevelManager.Instance.buildingsInLevel.Remove(this.gameObject);
+        AttackManager.Instance.TargetableDestroyed();
 
         this.gameObject.SetActive(false);
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -49,6 +50,18 @@ public class LevelTests
 		Assert.True(TestGame.Find("CutScene").activeSelf);
 		TestGame.Do("click Continue");
 		Assert.True(TestGame.Find("ResultPanel").activeSelf);
+		Assert.Contains("\"showDroneCS\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "save.json")));
+
+		// the cut scene shows once
+		TestGame.Do("click RetryLevel", "wait 0.1");
+		for (int wave = 0; wave < 3; wave++)
+		{
+			PowerUpsManager.Instance.Detonate();
+			TestGame.Do("wait 0.1");
+		}
+		Assert.True(Game.HasWon);
+		Assert.False(TestGame.Find("CutScene").activeSelf);
+		Assert.True(TestGame.Find("ResultPanel").activeSelf);
 	}
 
 	[Fact]
@@ -57,15 +70,19 @@ public class LevelTests
 		Play("NewYork");
 		GameObject building = LevelManager.Instance.buildingsInLevel[0];
 		TestGame.Do("wait 15");
-		Assert.False(Game.IsPlaying);
-		Assert.False(Game.HasWon);
+		Assert.True(building.GetComponent<Targetable>().destroyed);
+		Assert.True(Game.IsPlaying);
 		Assert.True(building.GetComponent<SlimeEat>().animator.GetBool("SlimeEat"));
 		Assert.True(building.GetComponent<Targetable>().DmgAnimations.All(stage => stage.activeSelf));
+		// the level is lost once the eating animation ends
 		TestGame.Do("send Bldg1 FadeoutEnd", "send Bldg1 Destroyed");
+		Assert.False(Game.IsPlaying);
+		Assert.False(Game.HasWon);
 		Assert.Empty(LevelManager.Instance.buildingsInLevel);
 		Assert.False(building.activeSelf);
 		Assert.False(TestGame.Find("CutScene").activeSelf);
 		Assert.True(TestGame.Find("ResultPanel").activeSelf);
+		Assert.Equal("0", Text("buildingSavedValue"));
 	}
 
 	[Fact]
@@ -98,6 +115,23 @@ public class LevelTests
 			TestGame.Do("send " + (power == "Drone" ? "Droning" : "Shielding") + " AnimationFinished");
 			Assert.False(Game.frozen || Game.droning || Game.shielding);
 			Assert.Single(Active(power));
+			// the drone blasts the slimes at the city on its way; the shield keeps bites off the building
+			Targetable building = LevelManager.Instance.buildingsInLevel[0].GetComponent<Targetable>();
+			List<GameObject> slimes = Active("Slime");
+			Assert.NotEmpty(slimes);
+			slimes.ForEach(slime => slime.transform.position = building.transform.position);
+			int killed = Game.slimesKilled;
+			TestGame.Do("wait 4");
+			if (power == "Drone")
+			{
+				Assert.Empty(Active("Drone"));
+				Assert.Equal(killed + slimes.Count, Game.slimesKilled);
+			}
+			else
+			{
+				Assert.Single(Active("Shield"));
+				Assert.Equal(building.Heatlh.MaxValue, building.Heatlh.Value);
+			}
 		}
 	}
 
@@ -105,9 +139,10 @@ public class LevelTests
 	public void PauseResumeRetryAndQuit()
 	{
 		Play("Paris");
-		TestGame.Do("key Escape");
+		TestGame.Do("key Escape", "tap 640 500");
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(TestGame.Find("PausePanel").activeSelf);
+		Assert.DoesNotContain("[sound] missileLaunching", TestGame.Output);
 		TestGame.Do("click Resume", "click Pause", "click Retry", "wait 0.1");
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal("Paris", Game.GetLevel());
@@ -149,6 +184,7 @@ public class LevelTests
 		Assert.Equal("x2", Text("comboText"));
 		Assert.Equal(1, Game.goldCollected);
 		Assert.Equal(1, Game._playerData.myPrizes["GoldSlime"].amount);
+		Assert.Equal("1", Text("goldText"));
 		BaseSlime last = slimes[2].GetComponent<BaseSlime>();
 		last.transform.position = last.building.transform.position + Vector3.up;
 		TapAt(last.transform.position);
@@ -202,7 +238,7 @@ public class LevelTests
 		}
 		Assert.True(Game.IsPlaying);
 		LevelManager.Instance.buildingsInLevel[0].GetComponent<Targetable>().TakeDamage(100);
-		TestGame.Do("wait 0.1");
+		TestGame.Do("send Bldg1 Destroyed");
 		Assert.False(Game.HasWon);
 		Assert.Equal("4", Text("buildingSavedValue"));
 

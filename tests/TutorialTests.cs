@@ -43,8 +43,11 @@ public class TutorialTests
 		Tutorial2Manager tutorial = Tutorial2Manager.Instance;
 		Assert.False(tutorial.blockTouch);
 		Assert.Equal(Text("tutorialDialog11"), tutorial.dialog.text);
-		TestGame.Do("send Tutorial2Panel NextStep 1", "send Tutorial2Panel NextStep 2", "send Tutorial2Panel NextStep 3");
+		// step 2 waits for a shot: the tap gives step 3 and fires nothing while touch is blocked
+		TestGame.Do("send Tutorial2Panel NextStep 1", "send Tutorial2Panel NextStep 2", "tap 640 500");
 		Assert.True(tutorial.fireShot && tutorial.pointer.activeSelf);
+		Assert.Equal(Text("tutorialDialog14"), tutorial.dialog.text);
+		Assert.DoesNotContain("[sound] missileLaunching", TestGame.Output);
 		Vector3[] frozen = Slimes();
 		TestGame.Do("wait 1");
 		Assert.Equal(frozen, Slimes());
@@ -57,8 +60,9 @@ public class TutorialTests
 		TestGame.Do("send Tutorial2Panel NextStep 6", "click Tutorial2Next", "click Tutorial2Next");
 		Assert.True(tutorial.fireVolley);
 		Assert.Equal(Text("tutorialDialog19"), tutorial.dialog.text);
-		TestGame.Do("send Tutorial2Panel NextStep 9");
+		TestGame.Do("tap 640 500");
 		Assert.True(tutorial.pointer3.activeSelf);
+		Assert.False(tutorial.fireVolley);
 		TestGame.Do("click Tutorial2Next", "wait 1");
 		Assert.Empty(Slimes());
 		Assert.Contains(ObjectPools.Instance.dictList["GoldSlime"], g => g.activeSelf);
