@@ -29,6 +29,18 @@ public static class Host
 
 	static readonly HashSet<GameObject> prefabs = new HashSet<GameObject>();
 
+	/// <summary>The methods that animation events and the buttons bound in the editor call: all that `send` reaches.</summary>
+	static readonly HashSet<string> Bound = new HashSet<string>
+	{
+		"AnimationFinished", "AnimationDone", "TicketBoxAnimationDone", "Newspaper1Finished", "Newspaper2Finished",
+		"Newspaper3Finished", "NextStep", "OnIntroAnimationFinished", "FrontPaperFlipAnimationFinished", "ResultSpinSound",
+		"RevealBuilding", "Destroyed", "FadeoutStart", "FadeoutMiddle", "FadeoutEnd", "PlayWideBiteSound", "PlayWideBurpSound",
+		"FreezeSound", "DroneSound", "SiloStepSound", "SetIdle", "PlaySFXRip", "ClaimDone", "Lock", "Unlock",
+		"PlaySFXWeatherRainy", "PlaySFXWeatherCloudy", "PlaySFXWeatherPartly", "PlaySFXWeatherSunny", "PlayBlimpSound",
+		"PlayContinentClear", "SetLanguage", "HoldDownWeather", "HoldUpWeather", "HoldDownBuilding", "HoldUpBuilding",
+		"ShowBuildingDetails", "ClosePanel", "Save", "CheckForSaveFile", "LoadFromCloud", "PlayClip", "PlayMusicClip",
+	};
+
 	/// <summary>A new run at the given screen size: everything from before is gone, Splash loads.</summary>
 	public static void Boot(int width, int height)
 	{
@@ -37,6 +49,8 @@ public static class Host
 		EngineHost.SetScreen(width, height);
 		SceneManager.sceneLoaded += (scene, mode) => BuildScene(scene.name);
 		SceneManager.LoadScene("Splash");
+		EngineHost.Frame(FrameLength);
+		// Splash's scripts start in the next frame, as after every scene load.
 		EngineHost.Frame(FrameLength);
 	}
 
@@ -129,7 +143,7 @@ public static class Host
 			case "send": Send(words); break;
 			case "click": Click(line.Trim().Substring(5).Trim()); break;
 			case "open": case "close":
-				GameObject go = words.Length > 1 ? EngineHost.FindAny(words[1]) : null;
+				GameObject go = words.Length > 1 ? Named(words[1]) ?? EngineHost.FindAny(words[1]) : null;
 				if (go == null) Console.WriteLine("No object " + (words.Length > 1 ? words[1] : ""));
 				else go.SetActive(words[0] == "open");
 				break;
@@ -155,13 +169,18 @@ public static class Host
 
 	static void Send(string[] words)
 	{
-		GameObject go = words.Length > 2 ? GameObject.Find(words[1]) : null;
+		GameObject go = words.Length > 2 ? Named(words[1]) : null;
 		if (go == null)
 		{
 			Console.WriteLine("No active object " + (words.Length > 1 ? words[1] : "") + " (send <object> <method> [arg])");
 			return;
 		}
 		string[] call = words[2].Split(' ', 2);
+		if (!Bound.Contains(call[0]))
+		{
+			Console.WriteLine("No animation event or bound method " + call[0] + " (send <object> <method> [arg])");
+			return;
+		}
 		object arg = call.Length > 1 ? call[1] : null;
 		foreach (Component component in go.GetComponents<Component>())
 			for (Type t = component.GetType(); t != null && arg is string; t = t.BaseType)
@@ -176,40 +195,73 @@ public static class Host
 	static void Click(string label)
 	{
 		Button button = UnityEngine.Object.FindObjectsOfType<Button>()
-			.FirstOrDefault(b => b.interactable && b.GetComponentInParent<Canvas>()?.enabled != false && (b.name == label || b.GetComponentsInChildren<Text>().Any(t => t.text == label)));
+			.FirstOrDefault(b => b.interactable && b.GetComponentInParent<Canvas>()?.enabled != false && !Covered(b.transform) && (b.name == label || b.GetComponentsInChildren<Text>().Any(t => t.text == label)));
 		if (button != null) button.onClick.Invoke();
 		else if (EngineHost.Gui.Contains("[" + label + "]")) EngineHost.ClickGui(label);
 		else Console.WriteLine("No active button " + label);
 	}
 
-	/// <summary>The screen: active objects that show a text or a button, in their hierarchy, then what OnGUI drew.</summary>
+	/// <summary>Whether an active panel (an image that holds other objects) drawn after the button covers it and catches the touch.</summary>
+	static bool Covered(Transform button)
+	{
+		for (Transform t = button; t.parent != null; t = t.parent)
+		{
+			bool after = false;
+			foreach (Transform panel in t.parent)
+			{
+				if (after && panel.gameObject.activeSelf && panel.GetComponent<Image>() != null && panel.GetComponent<Button>() == null && panel.childCount > 0) return true;
+				after |= panel == t;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>The objects that show prints, in its order: the active ones, none under a hidden canvas.</summary>
+	static IEnumerable<Transform> Shown()
+	{
+		return EngineHost.Roots().Where(root => root.activeInHierarchy).SelectMany(root => Shown(root.transform));
+	}
+
+	static IEnumerable<Transform> Shown(Transform t)
+	{
+		if (t.GetComponent<Canvas>()?.enabled == false) return Enumerable.Empty<Transform>();
+		return new[] { t }.Concat(t.Cast<Transform>().Where(child => child.gameObject.activeInHierarchy).SelectMany(Shown));
+	}
+
+	/// <summary>The active object of that name that show prints first, or the n-th one for "name#n".</summary>
+	static GameObject Named(string name)
+	{
+		int mark = name.LastIndexOf('#');
+		int n = 1;
+		if (mark > 0 && int.TryParse(name.Substring(mark + 1), out n)) name = name.Substring(0, mark);
+		else n = 1;
+		return Shown().Where(t => t.name == name).Skip(n - 1).FirstOrDefault()?.gameObject;
+	}
+
+	/// <summary>The screen: the active objects in their hierarchy, with their texts, buttons and the pixels of the
+	/// world's objects, a second object of one name marked #2 and so on; then what OnGUI drew.</summary>
 	public static string Show()
 	{
 		var screen = new StringBuilder();
-		foreach (GameObject root in EngineHost.Roots())
-			if (root.activeInHierarchy) Show(root.transform, 0, screen);
+		var seen = new Dictionary<string, int>();
+		foreach (Transform t in Shown())
+		{
+			int depth = 0;
+			for (Transform parent = t.parent; parent != null; parent = parent.parent) depth++;
+			seen[t.name] = seen.TryGetValue(t.name, out int count) ? count + 1 : 1;
+			screen.Append(new string(' ', depth * 2) + t.name + (seen[t.name] > 1 ? "#" + seen[t.name] : ""));
+			Text text = t.GetComponent<Text>();
+			Button button = t.GetComponent<Button>();
+			if (text != null && text.text != "") screen.Append(" \"" + text.text.Replace("\n", "\\n") + "\"");
+			if (button != null) screen.Append(button.interactable ? " [button]" : " [button, disabled]");
+			if (t.GetComponent<SpriteRenderer>() != null && Camera.main != null)
+			{
+				Vector3 pixel = Camera.main.WorldToScreenPoint(t.position);
+				screen.Append(" at " + Math.Round(pixel.x) + " " + Math.Round(pixel.y));
+			}
+			screen.AppendLine();
+		}
 		foreach (string gui in EngineHost.Gui) screen.AppendLine("gui: " + gui);
 		return screen.ToString();
-	}
-
-	static bool Show(Transform t, int depth, StringBuilder screen)
-	{
-		if (t.GetComponent<Canvas>()?.enabled == false) return false;
-		var own = new StringBuilder(new string(' ', depth * 2) + t.name);
-		Text text = t.GetComponent<Text>();
-		Button button = t.GetComponent<Button>();
-		bool shows = true;
-		if (text != null && text.text != "") own.Append(" \"" + text.text.Replace("\n", "\\n") + "\"");
-		if (button != null) own.Append(button.interactable ? " [button]" : " [button, disabled]");
-		if (t.GetComponent<SpriteRenderer>() != null && Camera.main != null)
-		{
-			Vector3 pixel = Camera.main.WorldToScreenPoint(t.position);
-			own.Append(" at " + Math.Round(pixel.x) + " " + Math.Round(pixel.y));
-		}
-		var below = new StringBuilder();
-		foreach (Transform child in t)
-			if (child.gameObject.activeInHierarchy) shows |= Show(child, depth + 1, below);
-		if (shows) screen.AppendLine(own.ToString()).Append(below);
-		return shows;
 	}
 }

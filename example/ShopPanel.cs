@@ -53,6 +53,9 @@ public static class ShopPanel
 			"weapon1Amount", "weapon2Amount", "weapon3Amount", "previewWeapon1Image", "previewWeapon2Image", "previewWeapon3Image",
 			"weapon1Animator", "weapon2Animator", "weapon3Animator", "weapon1Burst", "weapon2Burst", "weapon3Burst");
 		Inside(shop.lockedPanel, shop, "lockedWarning", "lockedWarningCities");
+		// a locked power-up's panel is drawn over its buy buttons
+		shop.lockedPanel.AddComponent<Image>();
+		shop.lockedPanel.transform.SetAsLastSibling();
 		foreach (Button button in new[] { shop.weapon1CashButton, shop.weapon2CashButton, shop.weapon3CashButton, shop.weapon1GoldButton, shop.weapon2GoldButton, shop.weapon3GoldButton })
 			Inside(button.gameObject, shop, button.name.Replace("Button", "BuyButtonTxt"));
 

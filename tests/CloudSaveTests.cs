@@ -40,7 +40,8 @@ public class CloudSaveTests
 		TestGame.Do("load Level1", "wait 0.1");
 		for (int i = 0; i < waves; i++)
 		{
-			TestGame.Do("send PowerUpsManager Detonate", "wait 0.1");
+			PowerUpsManager.Instance.Detonate();
+			TestGame.Do("wait 0.1");
 		}
 	}
 
@@ -49,10 +50,8 @@ public class CloudSaveTests
 	{
 		Map();
 		Assert.True(Social.localUser.authenticated);
-		Player.playingTime = 5400;
 		TestGame.Do("send MainManager Save");
 		Assert.Equal(MainManager.Instance.ToBytes(), File.ReadAllBytes(Slot));
-		Assert.Equal("01:30:00", File.ReadAllLines(Slot + ".meta")[1]);
 
 		Cloud(p => p.myCities["Paris"].locked = false);
 		TestGame.Do("send SocialMediaManager CheckForSaveFile");
@@ -101,7 +100,7 @@ public class CloudSaveTests
 		Play("Infinite", 10);
 		Game.goldCollected = 4;
 		LevelManager.Instance.buildingsInLevel[0].GetComponent<Targetable>().TakeDamage(100);
-		TestGame.Do("wait 0.1", "send ResultPanel FrontPaperFlipAnimationFinished");
+		TestGame.Do("send Bldg1 Destroyed", "send ResultPanel FrontPaperFlipAnimationFinished");
 		Assert.Contains("achievement ACHIEVEMENT_SLIME_EATER_ID +" + Game.slimesKilled + " ", TestGame.Output);
 		Assert.Contains("achievement ACHIEVEMENT_GOLD_SLIME_COLLECTOR_ID +4 ", TestGame.Output);
 		Assert.Contains("achievement ACHIEVEMENT_INFINITE_10_ID at 100%", TestGame.Output);

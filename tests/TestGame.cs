@@ -12,7 +12,7 @@ public static class TestGame
 	/// <summary>Everything printed since the start.</summary>
 	public static string Output { get { return output.ToString(); } }
 
-	/// <summary>A new start at Splash with GameManager started; keepSave starts again on the last run's save.</summary>
+	/// <summary>A new start at Splash, as the host's; keepSave starts again on the last run's save.</summary>
 	public static void Start(bool keepSave = false, int width = 1280, int height = 720)
 	{
 		if (!keepSave)
@@ -20,7 +20,6 @@ public static class TestGame
 		output = new StringWriter();
 		Console.SetOut(output);
 		Host.Boot(width, height);
-		EngineHost.Frame(Host.FrameLength);
 	}
 
 	/// <summary>Runs host commands, as typed.</summary>
