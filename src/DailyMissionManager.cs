@@ -115,7 +115,8 @@ public class DailyMissionManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// UTC time from the SNTP server named by NTP_SERVER (this machine by default), else the clock.
+	/// UTC time from the SNTP server that NTP_SERVER names as host or host:port (this machine, port 123,
+	/// by default), else the clock.
 	/// </summary>
 	public DateTime NtpTime()
 	{
@@ -126,7 +127,8 @@ public class DailyMissionManager : MonoBehaviour
 			using (UdpClient client = new UdpClient())
 			{
 				client.Client.ReceiveTimeout = 500;
-				client.Connect(Environment.GetEnvironmentVariable("NTP_SERVER") ?? "127.0.0.1", 123);
+				string[] host = (Environment.GetEnvironmentVariable("NTP_SERVER") ?? "127.0.0.1").Split(':');
+				client.Connect(host[0], host.Length > 1 ? int.Parse(host[1]) : 123);
 				client.Send(data, data.Length);
 				IPEndPoint server = null;
 				data = client.Receive(ref server);

@@ -17,6 +17,7 @@ public class EndScreen : MonoBehaviour {
 			GUILayout.Label("With " + GameManager.Instance.Points + " points");
 			if( GUILayout.Button("Return to WorldMap") )
 			{
+                GameManager.Instance.Reset();
                 MainManager.Instance.SwitchScene("WorldMap");
 			}
 		GUILayout.EndHorizontal();

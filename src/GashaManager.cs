@@ -272,6 +272,7 @@ public class GashaManager : MonoBehaviour
 		}
 
 		MainManager.Instance.Save();
+		GoldPanelManager.Instance.UpdateGoldDisplay();
 		ticketManager.SetPrizeImage(prizeName, catIndex, bundleIndex, isDuplicate);
 
 		string eventName = "GashaPrize";
@@ -338,7 +339,7 @@ public class GashaManager : MonoBehaviour
 				{
 					prizeName = string.Copy(entry.Key);
 					Debug.Log("PRIZE is: " + prizeName);
-					if (!GameManager.Instance._playerData.myBuildings[entry.Key].locked)
+					if (GameManager.Instance._playerData.myBuildings[entry.Key].locked)
 					{
 						isDuplicate = true;
 					}
@@ -364,7 +365,7 @@ public class GashaManager : MonoBehaviour
 				{
 					prizeName = string.Copy(entry.Key);
 					Debug.Log("PRIZE is: " + prizeName);
-					if (!GameManager.Instance._playerData.myCities[entry.Key].locked)
+					if (GameManager.Instance._playerData.myCities[entry.Key].locked)
 					{
 						isDuplicate = true;
 					}
@@ -447,8 +448,7 @@ public class GashaManager : MonoBehaviour
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
 					prizeName = string.Copy(entry.Key);
-					bundleIndex = UnityEngine.Random.Range(0, entry.Value.winnableAmounts.Count);
-					amount = entry.Value.winnableAmounts[bundleIndex];
+					amount = entry.Value.winnableAmounts[UnityEngine.Random.Range(0, entry.Value.winnableAmounts.Count)];
 					GameManager.Instance._playerData.myPrizes[entry.Key].locked = false;
 					GameManager.Instance._playerData.myPrizes[entry.Key].amount += amount;
 					break;

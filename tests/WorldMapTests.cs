@@ -133,17 +133,32 @@ public class WorldMapTests
 		Assert.Equal(0, missions.CheckForNewMissions());
 
 		DateTime serverTime = new DateTime(2030, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		using (UdpClient server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 123)))
+		using (UdpClient server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
 		{
-			new Thread(() =>
+			Environment.SetEnvironmentVariable("NTP_SERVER", "127.0.0.1:" + ((IPEndPoint)server.Client.LocalEndPoint).Port);
+			server.Client.ReceiveTimeout = 2000;
+			Thread answer = new Thread(() =>
 			{
-				IPEndPoint client = null;
-				server.Receive(ref client);
-				byte[] reply = new byte[48];
-				BinaryPrimitives.WriteUInt32BigEndian(reply.AsSpan(40), (uint)(serverTime - new DateTime(1900, 1, 1)).TotalSeconds);
-				server.Send(reply, reply.Length, client);
-			}).Start();
-			Assert.Equal(2, missions.CheckForNewMissions());
+				try
+				{
+					IPEndPoint client = null;
+					server.Receive(ref client);
+					byte[] reply = new byte[48];
+					BinaryPrimitives.WriteUInt32BigEndian(reply.AsSpan(40), (uint)(serverTime - new DateTime(1900, 1, 1)).TotalSeconds);
+					server.Send(reply, reply.Length, client);
+				}
+				catch (SocketException) { }
+			}) { IsBackground = true };
+			answer.Start();
+			try
+			{
+				Assert.Equal(2, missions.CheckForNewMissions());
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("NTP_SERVER", null);
+				answer.Join();
+			}
 		}
 		Assert.Equal(serverTime.AddDays(1), Player.nextIssueTime);
 	}
