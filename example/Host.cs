@@ -194,26 +194,28 @@ public static class Host
 
 	static void Click(string label)
 	{
-		Button button = UnityEngine.Object.FindObjectsOfType<Button>()
-			.FirstOrDefault(b => b.interactable && b.GetComponentInParent<Canvas>()?.enabled != false && !Covered(b.transform) && (b.name == label || b.GetComponentsInChildren<Text>().Any(t => t.text == label)));
+		Button[] buttons = UnityEngine.Object.FindObjectsOfType<Button>()
+			.Where(b => b.interactable && b.GetComponentInParent<Canvas>()?.enabled != false && (b.name == label || b.GetComponentsInChildren<Text>().Any(t => t.text == label))).ToArray();
+		Button button = buttons.FirstOrDefault(b => Covering(b.transform) == null);
 		if (button != null) button.onClick.Invoke();
+		else if (buttons.Length > 0) Console.WriteLine(label + " is covered by " + Covering(buttons[0].transform).name);
 		else if (EngineHost.Gui.Contains("[" + label + "]")) EngineHost.ClickGui(label);
 		else Console.WriteLine("No active button " + label);
 	}
 
-	/// <summary>Whether an active panel (an image that holds other objects) drawn after the button covers it and catches the touch.</summary>
-	static bool Covered(Transform button)
+	/// <summary>The active panel (an image that holds other objects) drawn after the button that covers it and catches its touch, or null.</summary>
+	static Transform Covering(Transform button)
 	{
 		for (Transform t = button; t.parent != null; t = t.parent)
 		{
 			bool after = false;
 			foreach (Transform panel in t.parent)
 			{
-				if (after && panel.gameObject.activeSelf && panel.GetComponent<Image>() != null && panel.GetComponent<Button>() == null && panel.childCount > 0) return true;
+				if (after && panel.gameObject.activeSelf && panel.GetComponent<Image>() != null && panel.GetComponent<Button>() == null && panel.childCount > 0) return panel;
 				after |= panel == t;
 			}
 		}
-		return false;
+		return null;
 	}
 
 	/// <summary>The objects that show prints, in its order: the active ones, none under a hidden canvas.</summary>

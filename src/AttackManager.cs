@@ -26,6 +26,7 @@ public class AttackManager : MonoBehaviour
 	public int slimesPerWave;
 	private bool inWave;
 	private float waveStart;
+	private bool tutorialEnded;
 
 	void Awake()
 	{
@@ -61,7 +62,7 @@ public class AttackManager : MonoBehaviour
 
 	/// <summary>
 	/// Sends a wave once the last one is cleared. Infinite has no last wave, Tutorial1 no waves, so
-	/// its level ends at once, Tutorial2 one wave and its own end.
+	/// its level ends once, at its start, Tutorial2 one wave and its own end.
 	/// </summary>
 	void Update()
 	{
@@ -73,7 +74,11 @@ public class AttackManager : MonoBehaviour
 		}
 		if (level == "Tutorial1")
 		{
-			gm.EndGame(true);
+			if (!tutorialEnded)
+			{
+				tutorialEnded = true;
+				gm.EndGame(true);
+			}
 			return;
 		}
 		foreach (GameObject slime in ObjectPools.Instance.dictList["Slime"])

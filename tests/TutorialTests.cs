@@ -104,6 +104,7 @@ public class TutorialTests
 		TestGame.Do("click SkipToWorld");
 		Assert.Equal("WorldMap", SceneManager.GetActiveScene().name);
 		Assert.Equal(1, Time.timeScale);
+		Assert.True(Game.IsPlaying);
 		Assert.False(Game._playerData.showTutorial);
 		Assert.Contains("\"showTutorial\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "save.json")));
 	}
