@@ -179,6 +179,7 @@ public class LevelTests
 		gold.GetComponent<GoldSlime>().Init(slimes[2]);
 		gold.transform.position = spot;
 		gold.SetActive(true);
+		Assert.Contains("GoldSlime at 640 460", Host.Show());
 		TapAt(spot);
 		Assert.Equal(1, Game.combo2);
 		Assert.Equal("x2", Text("comboText"));

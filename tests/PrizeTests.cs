@@ -56,6 +56,7 @@ public class PrizeTests
 			Draw();
 			seen.Add(Category(gasha));
 			if (Category(gasha) != 5) Assert.Equal(0, Gold);
+			Assert.Equal(Gold.ToString(), TestGame.Find("goldText").GetComponent<UnityEngine.UI.Text>().text);
 		}
 		Assert.Equal(6, seen.Count);
 		Assert.False(Player.myCities["Atlantis"].hidden);

@@ -50,7 +50,8 @@ public class ShopTests
 		Assert.Equal(GameManager.Instance._gameData.buildings["Bldg4"].size + " " + Text("Meters"), shop.detailsHeight.text);
 		Assert.Equal(string.Format(Text("UnlockBuilding"), Text("Toronto")), shop.detailsDescription.text);
 		Assert.Equal("Not Available", shop.detailsPrice.text);
-		TestGame.Do("click BuyBuilding");
+		// the store's answer is reached through the store only
+		TestGame.Do("click BuyBuilding", "send Shop PurchaseCompleteNonConsumable Bldg4");
 		Assert.Contains("failed to purchase Bldg4", TestGame.Output);
 		Assert.False(MainManager.Instance.softLoadingPanel.activeSelf);
 		Assert.True(Player.myBuildings["Bldg4"].locked);
@@ -74,6 +75,10 @@ public class ShopTests
 		TestGame.Do("click ShopPowerups", "click Drone");
 		Assert.True(shop.lockedPanel.activeSelf);
 		Assert.Equal("\n" + Text("NewYork") + ", " + Text("North America"), shop.lockedWarningCities.text);
+		// the locked panel covers the buy buttons
+		TestGame.Do("click weapon1GoldButton", "click ConfirmBuy");
+		Assert.Equal(0, Player.myPowerups["Drone"].amount);
+		Assert.Equal(150, Player.myPrizes["GoldSlime"].amount);
 		TestGame.Do("click Nuke");
 		Assert.False(shop.lockedPanel.activeSelf);
 		int stock = Player.myPowerups["Nuke"].amount;

@@ -84,11 +84,12 @@ public class WorldMapTests
 		Assert.False(TestGame.Find("MissionBadge").activeSelf);
 		SampleMission[] shown = UnityEngine.Object.FindObjectsOfType<SampleMission>();
 		Assert.Equal(goal.count + " / " + goal.count, shown[1].missionProgress.text);
-		SampleMission done = shown.Single(s => s.button.interactable);
+		int done = Array.FindIndex(shown, s => s.button.interactable) + 1;
+		Assert.Single(shown, s => s.button.interactable);
 
 		Player.nextIssueTime = DateTime.UtcNow.AddMinutes(-1);
 		foreach (string animationEvent in new[] { "AnimationFinished", "PlaySFXRip", "ClaimDone" })
-			done.SendMessage(animationEvent);
+			TestGame.Do("send SampleMission(Clone)#" + done + " " + animationEvent);
 		Assert.Contains("[sound] MissionClaimRip", TestGame.Output);
 		Assert.Equal(goal.goldAmount, Player.myPrizes["GoldSlime"].amount);
 		Assert.Equal(goal.goldAmount.ToString(), TestGame.Find("goldText").GetComponent<Text>().text);
