@@ -9,6 +9,9 @@ public static class TestGame
 {
 	static StringWriter output = new StringWriter();
 
+	/// <summary>This run's folder of saves, the user's own.</summary>
+	static readonly string saves = Directory.CreateTempSubdirectory("game-tests-").FullName;
+
 	/// <summary>Everything printed since the start.</summary>
 	public static string Output { get { return output.ToString(); } }
 
@@ -16,7 +19,7 @@ public static class TestGame
 	public static void Start(bool keepSave = false, int width = 1280, int height = 720)
 	{
 		if (!keepSave)
-			Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+			Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(saves, Guid.NewGuid().ToString("N")));
 		output = new StringWriter();
 		Console.SetOut(output);
 		Host.Boot(width, height);
