@@ -233,10 +233,13 @@ public static class Host
 	/// <summary>The active object of that name that show prints first, or the n-th one for "name#n".</summary>
 	static GameObject Named(string name)
 	{
-		int mark = name.LastIndexOf('#');
 		int n = 1;
-		if (mark > 0 && int.TryParse(name.Substring(mark + 1), out n)) name = name.Substring(0, mark);
-		else n = 1;
+		int mark = name.LastIndexOf('#');
+		if (mark > 0 && int.TryParse(name.Substring(mark + 1), out int index))
+		{
+			n = index;
+			name = name.Substring(0, mark);
+		}
 		return Shown().Where(t => t.name == name).Skip(n - 1).FirstOrDefault()?.gameObject;
 	}
 
