@@ -39,10 +39,14 @@ public class Silo : Targetable {
             return;
         }
 
-        ReloadTime = 0;
-
         //Launches a MISSILE patj
         GameObject missile = ObjectPools.Instance.GetPooledObject("newsilomissile");
+        // Every missile is in flight: the silo keeps its reload.
+        if (missile == null)
+        {
+            return;
+        }
+        ReloadTime = 0;
         // Spawn two units above the silo.
         missile.transform.position = new Vector3(this.transform.position.x, this.transform.position.y + 2, this.transform.position.z);
         missile.transform.rotation = this.transform.rotation;

@@ -136,6 +136,20 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ASiloKeepsItsReloadWhileEveryMissileIsInFlight()
+	{
+		Play("NewYork");
+		ObjectPools.Instance.dictList["newsilomissile"].ForEach(missile =>
+		{
+			missile.GetComponent<SiloMissile>().Init(new Vector3(100, 0, 0));
+			missile.SetActive(true);
+		});
+		TestGame.Do("wait 2", "tap 640 500");
+		Assert.DoesNotContain("Exception", TestGame.Output);
+		Assert.All(Active("silo1biped"), silo => Assert.True(silo.GetComponent<Silo>().CanFire));
+	}
+
+	[Fact]
 	public void PauseResumeRetryAndQuit()
 	{
 		Play("Paris");
