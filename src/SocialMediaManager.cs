@@ -200,7 +200,7 @@ public class SocialMediaManager : MonoBehaviour {
         {
             MainManager.Instance.softLoadingPanel.SetActive(true);
             // Both flags false means the opened slot is read and then applied in SavedGameLoaded,
-            // which hides the loading panel on success.
+            // which hides the loading panel, as a failure to open or read the slot does.
             mSaving = false;
             mChecking = false;
             ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(AutoFileName, DataSource.ReadCacheOrNetwork, SavedGame.ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
@@ -251,8 +251,8 @@ public class SocialMediaManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Merges only selected fields into the existing player data, by key. Every key in the cloud
-    /// data must already exist locally.
+    /// Merges only selected fields into the existing player data, by key. A key in the cloud data
+    /// that does not exist locally, from another version of the game, is skipped.
     /// </summary>
     void ProcessCloudData(byte[] cloudData) {
         // An empty array means the slot exists but nothing has been written to it.
@@ -287,11 +287,15 @@ public class SocialMediaManager : MonoBehaviour {
             GameManager.Instance._playerData.autoSignIn = loadGame.autoSignIn;
             foreach (KeyValuePair<string, PlayerBuildingData> x in loadGame.myBuildings)
             {
+                if (!GameManager.Instance._playerData.myBuildings.ContainsKey(x.Key))
+                    continue;
                 GameManager.Instance._playerData.myBuildings[x.Key].targetable = x.Value.targetable;
                 GameManager.Instance._playerData.myBuildings[x.Key].locked = x.Value.locked;
             }
             foreach (KeyValuePair<string, PlayerCityData> x in loadGame.myCities)
             {
+                if (!GameManager.Instance._playerData.myCities.ContainsKey(x.Key))
+                    continue;
                 GameManager.Instance._playerData.myCities[x.Key].locked = x.Value.locked;
                 GameManager.Instance._playerData.myCities[x.Key].beaten = x.Value.beaten;
                 GameManager.Instance._playerData.myCities[x.Key].weather = x.Value.weather;
@@ -312,14 +316,20 @@ public class SocialMediaManager : MonoBehaviour {
             }
 
             foreach (KeyValuePair<string, PlayerPowerupData> x in loadGame.myPowerups) {
+                if (!GameManager.Instance._playerData.myPowerups.ContainsKey(x.Key))
+                    continue;
                 GameManager.Instance._playerData.myPowerups[x.Key].locked = x.Value.locked;
                 GameManager.Instance._playerData.myPowerups[x.Key].amount = x.Value.amount;
             }
 
             foreach (KeyValuePair<string, PlayerTurretData> x in loadGame.myTurrets) {
+                if (!GameManager.Instance._playerData.myTurrets.ContainsKey(x.Key))
+                    continue;
                 GameManager.Instance._playerData.myTurrets[x.Key].locked = x.Value.locked;
             }
             foreach (KeyValuePair<string, PlayerPrizeData> x in loadGame.myPrizes) {
+                if (!GameManager.Instance._playerData.myPrizes.ContainsKey(x.Key))
+                    continue;
                 Debug.Log("From cloud Prize data is " + x.Key + " amount is " + x.Value.amount);
                 Debug.Log("From before Prize data is " + x.Key + " amount is " + GameManager.Instance._playerData.myPrizes[x.Key].amount);
                 GameManager.Instance._playerData.myPrizes[x.Key].locked = x.Value.locked;
@@ -329,11 +339,15 @@ public class SocialMediaManager : MonoBehaviour {
 
             foreach (KeyValuePair<string, PlayerBackgroundData> x in loadGame.myBackgrounds)
             {
+                if (!GameManager.Instance._playerData.myBackgrounds.ContainsKey(x.Key))
+                    continue;
                 GameManager.Instance._playerData.myBackgrounds[x.Key].locked = x.Value.locked;
             }
 
             foreach (KeyValuePair<string, PlayerMissionData> x in loadGame.myMissions)
             {
+                if (!GameManager.Instance._playerData.myMissions.ContainsKey(x.Key))
+                    continue;
                 GameManager.Instance._playerData.myMissions[x.Key].active = x.Value.active;
                 GameManager.Instance._playerData.myMissions[x.Key].count = x.Value.count;
                 GameManager.Instance._playerData.myMissions[x.Key].lastAssigned = x.Value.lastAssigned;
@@ -456,11 +470,15 @@ public class SocialMediaManager : MonoBehaviour {
             // handle error
             Debug.LogWarning("Error opening game: " + status);
             // When a check cannot open the slot, it counts as having no cloud save: the prompt is
-            // turned off and progress is saved locally.
+            // turned off and progress is saved locally. A load that cannot open it hides its panel.
             if (mChecking)
             {
                 GameManager.Instance._playerData.showLoadPrompt = false;
                 MainManager.Instance.Save();
+            }
+            else if (!mSaving)
+            {
+                MainManager.Instance.softLoadingPanel.SetActive(false);
             }
         }
     }
@@ -488,9 +506,9 @@ public class SocialMediaManager : MonoBehaviour {
             }
             else
             {
-                // A check only raises the prompt while showLoadPrompt is still set. Overwrite and
-                // a completed load both clear it.
-                if (GameManager.Instance._playerData.showLoadPrompt) {
+                // A check only raises the prompt while showLoadPrompt is still set and the slot
+                // holds a save. Overwrite and a completed load both clear it.
+                if (GameManager.Instance._playerData.showLoadPrompt && data.Length > 0) {
                     WorldMapManager loadpanel = (WorldMapManager)FindObjectOfType(typeof(WorldMapManager));
                     if (loadpanel) {
                         loadpanel.OpenLoadConfirmationPanel();
@@ -503,6 +521,10 @@ public class SocialMediaManager : MonoBehaviour {
         {
             // handle error
             Debug.LogWarning("Error reading game: " + status);
+            if (!mChecking)
+            {
+                MainManager.Instance.softLoadingPanel.SetActive(false);
+            }
         }
     }
 

@@ -113,7 +113,7 @@ public class CloudSaveTests
 	}
 
 	[Fact]
-	public void AnOlderSaveLosesTrailerWhileAnUnknownCityStopsTheMerge()
+	public void AnOlderSaveLosesTrailerWhileAnUnknownCityIsSkipped()
 	{
 		Map();
 		Player.myCities["NewYork"].perfect = true;
@@ -136,8 +136,10 @@ public class CloudSaveTests
 			p.myCities["Trailer"] = new PlayerCityData();
 			p.myPowerups["Nuke"].amount = 99;
 		});
-		TestGame.Do("send SocialMediaManager LoadFromCloud");
-		Assert.Contains("Exception: KeyNotFoundException", TestGame.Output);
-		Assert.NotEqual(99, Player.myPowerups["Nuke"].amount);
+		Player.showLoadPrompt = true;
+		TestGame.Do("send SocialMediaManager CheckForSaveFile", "click LoadYes");
+		Assert.False(MainManager.Instance.softLoadingPanel.activeSelf);
+		Assert.False(Player.myCities.ContainsKey("Trailer"));
+		Assert.Equal(99, Player.myPowerups["Nuke"].amount);
 	}
 }
