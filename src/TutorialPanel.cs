@@ -56,6 +56,7 @@ public class TutorialPanel : MonoBehaviour {
 			return;
 		}
 		step--;
+		TurnOffAll ();
 		updateTutorial ();
 	}
 

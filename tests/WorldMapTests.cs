@@ -26,6 +26,7 @@ public class WorldMapTests
 		TutorialPanel panel = TestGame.Find("TutorialPanel").GetComponent<TutorialPanel>();
 		TestGame.Do("click TutorialNext", "click TutorialNext", "click TutorialPrevious");
 		Assert.Equal(Text("tutorialDialog30"), panel.dialog.text);
+		Assert.False(panel.infinitePointer.activeSelf);
 		for (int i = 0; i < 6; i++) TestGame.Do("key Escape");
 		Assert.Equal(Text("tutorialDialog36"), panel.dialog.text);
 		Assert.False(Player.showTutorial);
