@@ -348,6 +348,20 @@ public class GashaManager : MonoBehaviour
 					break;
 				}
 			}
+			// Nothing left locked: the weighted roll gives a duplicate, as in GetPrize.
+			if (prizeName == null)
+			{
+				foreach (KeyValuePair<string, BuildingData> entry in GameManager.Instance._gameData.buildings)
+				{
+					if (hasBundleIndex < entry.Value.randomWeight)
+					{
+						prizeName = string.Copy(entry.Key);
+						isDuplicate = true;
+						break;
+					}
+					hasBundleIndex -= entry.Value.randomWeight;
+				}
+			}
 			Debug.Log("PRIZE is: " + prizeName);
 		}
 		else if (category.Equals("Cities"))
@@ -373,6 +387,20 @@ public class GashaManager : MonoBehaviour
 					GameManager.Instance._playerData.myCities[entry.Key].hidden = false;
 					MapPanelManager.Instance.RevealSecretLevel();
 					break;
+				}
+			}
+			// Nothing left locked: the weighted roll gives a duplicate, as in GetPrize.
+			if (prizeName == null)
+			{
+				foreach (KeyValuePair<string, CityData> entry in GameManager.Instance._gameData.cities)
+				{
+					if (hasBundleIndex < entry.Value.randomWeight)
+					{
+						prizeName = string.Copy(entry.Key);
+						isDuplicate = true;
+						break;
+					}
+					hasBundleIndex -= entry.Value.randomWeight;
 				}
 			}
 			Debug.Log("PRIZE is: " + prizeName);
