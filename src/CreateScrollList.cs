@@ -239,6 +239,11 @@ public class CreateScrollList : MonoBehaviour
             {
                 continent.lockIcon.SetActive(false);
             }
+            // The mystery continent is open once any of its cities is, as in Start.
+            if (continent.name == "?" && continent.itemList.Exists(city => !GameManager.Instance._playerData.myCities[city.name].locked))
+            {
+                continent.lockIcon.SetActive(false);
+            }
         }
     }
 
