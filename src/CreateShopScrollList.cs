@@ -268,7 +268,7 @@ public class CreateShopScrollList : MonoBehaviour
     public void ShowBuildingDetails(int index)
     {
         burstAnimation.SetActive(false);
-        detailsImageTransform.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+        detailsImageTransform.transform.rotation = Quaternion.identity;
         detailsImageTransform.transform.localScale = new Vector3(1f, 1f, 1f);
         buildingSelected = index;
         detailsDescription.color = Color.black;
