@@ -363,7 +363,7 @@ public class ResultPanel : MonoBehaviour
 
                 pointAnimTimer = 0;
                 savedDisplayedScore = t2;
-	           	if (GameManager.Instance.GetLevel () != "Infinite") {
+	           	if (hasWon) {
 					currentScore += LevelManager.Instance.buildingsInLevel.Count * 500; 
 				} else {
 					currentScore += GameManager.Instance.waveCounter * 500;
