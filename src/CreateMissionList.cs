@@ -29,7 +29,7 @@ public class CreateMissionList : MonoBehaviour
 			if (individualMission.Value.active)
 			{
 
-				GameObject go = Instantiate(sampleMission) as GameObject;
+				GameObject go = Instantiate(sampleMission);
 				SampleMission temp = go.GetComponent<SampleMission>();
 
 				if (individualMission.Value.count >= GameManager.Instance._gameData.missions[individualMission.Key].count)

@@ -68,7 +68,7 @@ public class CreateScrollList : MonoBehaviour
                 continue;
             }
 
-            GameObject go = Instantiate(sampleButton) as GameObject;
+            GameObject go = Instantiate(sampleButton);
             SampleButton temp = go.GetComponent<SampleButton>();
 
 

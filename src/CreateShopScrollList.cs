@@ -517,7 +517,7 @@ public class CreateShopScrollList : MonoBehaviour
         if (GameManager.Instance._playerData.myPrizes["GoldSlime"].amount >= GameManager.Instance._gameData.powerups[WeaponList[powerupSelected].name].cost[powerupBundleSelected])
         {
             GameManager.Instance._playerData.myPrizes["GoldSlime"].amount -= (int)GameManager.Instance._gameData.powerups[WeaponList[powerupSelected].name].cost[powerupBundleSelected];
-            GameManager.Instance._playerData.myPowerups[WeaponList[powerupSelected].name].amount += (int)GameManager.Instance._gameData.powerups[WeaponList[powerupSelected].name].winnableAmounts[powerupBundleSelected];
+            GameManager.Instance._playerData.myPowerups[WeaponList[powerupSelected].name].amount += GameManager.Instance._gameData.powerups[WeaponList[powerupSelected].name].winnableAmounts[powerupBundleSelected];
             MainManager.Instance.Save();
             GoldPanelManager.Instance.UpdateGoldDisplay();
             currentStock.text = GameManager.Instance._playerData.myPowerups[WeaponList[powerupSelected].name].amount.ToString();
