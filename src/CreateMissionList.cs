@@ -69,7 +69,7 @@ public class CreateMissionList : MonoBehaviour
 				temp.rewardAmount.font = LanguageManager.Instance.GetFont((int)FontType.SELECTED);
 
 				go.transform.SetParent(contentPanel.transform);
-				go.transform.localScale = new Vector3(1f, 1f, 1f);
+				go.transform.localScale = Vector3.one;
 
 			}
 

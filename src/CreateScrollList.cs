@@ -127,7 +127,7 @@ public class CreateScrollList : MonoBehaviour
             }
             
             go.transform.SetParent(contentPanel.transform);
-            go.transform.localScale = new Vector3(1f, 1f, 1f);
+            go.transform.localScale = Vector3.one;
         }
     }
 

@@ -152,7 +152,7 @@ public class CreateShopScrollList : MonoBehaviour
                 temp.button.onClick = item.thingToDo;
 
                 tempButton.transform.SetParent (selectContentPanel.transform);
-                tempButton.transform.localScale = new Vector3(1,1,1);
+                tempButton.transform.localScale = Vector3.one;
             }
 
 		}
@@ -256,7 +256,7 @@ public class CreateShopScrollList : MonoBehaviour
 			temp.button.onClick = item.thingToDo;
 
             tempButton.transform.SetParent(cityContentPanel.transform);
-            tempButton.transform.localScale = new Vector3(1, 1, 1);
+            tempButton.transform.localScale = Vector3.one;
 		}
 
     }
@@ -269,7 +269,7 @@ public class CreateShopScrollList : MonoBehaviour
     {
         burstAnimation.SetActive(false);
         detailsImageTransform.transform.rotation = Quaternion.identity;
-        detailsImageTransform.transform.localScale = new Vector3(1f, 1f, 1f);
+        detailsImageTransform.transform.localScale = Vector3.one;
         buildingSelected = index;
         detailsDescription.color = Color.black;
         if(popupShowing == false)
@@ -350,7 +350,7 @@ public class CreateShopScrollList : MonoBehaviour
             temp.button.onClick = item.thingToDo;
 
             tempButton.transform.SetParent (selectContentPanel.transform);
-            tempButton.transform.localScale = new Vector3(1,1,1);
+            tempButton.transform.localScale = Vector3.one;
 
 		}
 

@@ -8,7 +8,7 @@ public class FreeTicketButton : MonoBehaviour
     {
         if(AdsManager.Instance.IsAdLoaded())
         {
-			AdsManager.Instance.ShowAdPlacement(2);
+			AdsManager.Instance.ShowAdPlacement(AdsManager.Placement.FreeTicket);
         } else
         {
 			AdsManager.Instance.LoadANewAd();

@@ -49,7 +49,7 @@ public class SlimeExplosion : MonoBehaviour
                 goldslime.GetComponent<GoldSlime>().Init(slimeKiller);
 
                 goldslime.transform.position = new Vector3(this.transform.position.x, this.transform.position.y , this.transform.position.z);
-                goldslime.transform.rotation = Quaternion.Euler(0, 0, 0);
+                goldslime.transform.rotation = Quaternion.identity;
                 goldslime.SetActive(true);
                 if (GameManager.Instance.GetLevel() == "Tutorial2")
                 {

@@ -143,7 +143,7 @@ public class Tutorial2Manager : MonoBehaviour {
 				mrMissileName.SetActive (false);
 				captainPilotImage.SetActive (false);
 				captainPilotName.SetActive (false);
-				Vector3 pos = new Vector3 (0, 0, 0);
+				Vector3 pos = Vector3.zero;
 				GameManager.Instance.Unfreeze ();
 				// unfreeze all slimes
 				foreach (BaseSlime slime in FindObjectsOfType(typeof(BaseSlime)))
@@ -184,7 +184,7 @@ public class Tutorial2Manager : MonoBehaviour {
 				mrMissileName.SetActive (false);
 				captainPilotImage.SetActive (false);
 				captainPilotName.SetActive (false);
-				Vector3 pos2 = new Vector3 (0, 0, 0);
+				Vector3 pos2 = Vector3.zero;
 				foreach (GoldSlime slime in FindObjectsOfType(typeof(GoldSlime)))
 				{
 					pos2 = slime.transform.position;
