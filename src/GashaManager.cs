@@ -96,7 +96,7 @@ public class GashaManager : MonoBehaviour
 		{
 			if (random < entry.Value.randomWeight)
 			{
-				category = string.Copy(entry.Value.name);
+				category = entry.Value.name;
 				break;
 			}
 			random -= entry.Value.randomWeight;
@@ -126,7 +126,7 @@ public class GashaManager : MonoBehaviour
 			{
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
-					prizeName = string.Copy(entry.Key);
+					prizeName = entry.Key;
 					Debug.Log("PRIZE is: " + prizeName);
 					if (!GameManager.Instance._playerData.myBuildings[entry.Key].locked)
 					{
@@ -153,7 +153,7 @@ public class GashaManager : MonoBehaviour
 			{
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
-					prizeName = string.Copy(entry.Key);
+					prizeName = entry.Key;
 					Debug.Log("PRIZE is: " + prizeName);
 					if (!GameManager.Instance._playerData.myCities[entry.Key].locked)
 					{
@@ -181,7 +181,7 @@ public class GashaManager : MonoBehaviour
 			{
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
-					prizeName = string.Copy(entry.Key);
+					prizeName = entry.Key;
 					foreach (int entry2 in GameManager.Instance._gameData.powerups[entry.Key].bundleRandomWeight)
 					{
 						bundleRandom += entry2;
@@ -217,7 +217,7 @@ public class GashaManager : MonoBehaviour
 			{
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
-					prizeName = string.Copy(entry.Key);
+					prizeName = entry.Key;
 					GameManager.Instance._playerData.myTurrets[entry.Key].locked = false;
 					break;
 				}
@@ -238,7 +238,7 @@ public class GashaManager : MonoBehaviour
 			{
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
-					prizeName = string.Copy(entry.Key);
+					prizeName = entry.Key;
 					bundleIndex = UnityEngine.Random.Range(0, entry.Value.winnableAmounts.Count);
 					amount = entry.Value.winnableAmounts[bundleIndex];
 					GameManager.Instance._playerData.myPrizes[entry.Key].locked = false;
@@ -262,7 +262,7 @@ public class GashaManager : MonoBehaviour
 			{
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
-					prizeName = string.Copy(entry.Key);
+					prizeName = entry.Key;
 					GameManager.Instance._playerData.myBackgrounds[entry.Key].locked = false;
 					break;
 				}
@@ -307,7 +307,7 @@ public class GashaManager : MonoBehaviour
 		{
 			if (random < entry.Value.randomWeight)
 			{
-				category = string.Copy(entry.Value.name);
+				category = entry.Value.name;
 				break;
 			}
 			random -= entry.Value.randomWeight;
@@ -337,7 +337,7 @@ public class GashaManager : MonoBehaviour
 			{
 				if (entry.Value.locked && GameManager.Instance._gameData.buildings[entry.Key].randomWeight != 0)
 				{
-					prizeName = string.Copy(entry.Key);
+					prizeName = entry.Key;
 					Debug.Log("PRIZE is: " + prizeName);
 					if (GameManager.Instance._playerData.myBuildings[entry.Key].locked)
 					{
@@ -355,7 +355,7 @@ public class GashaManager : MonoBehaviour
 				{
 					if (hasBundleIndex < entry.Value.randomWeight)
 					{
-						prizeName = string.Copy(entry.Key);
+						prizeName = entry.Key;
 						isDuplicate = true;
 						break;
 					}
@@ -377,7 +377,7 @@ public class GashaManager : MonoBehaviour
 			{
 				if (entry.Value.locked)
 				{
-					prizeName = string.Copy(entry.Key);
+					prizeName = entry.Key;
 					Debug.Log("PRIZE is: " + prizeName);
 					if (GameManager.Instance._playerData.myCities[entry.Key].locked)
 					{
@@ -396,7 +396,7 @@ public class GashaManager : MonoBehaviour
 				{
 					if (hasBundleIndex < entry.Value.randomWeight)
 					{
-						prizeName = string.Copy(entry.Key);
+						prizeName = entry.Key;
 						isDuplicate = true;
 						break;
 					}
@@ -418,7 +418,7 @@ public class GashaManager : MonoBehaviour
 			{
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
-					prizeName = string.Copy(entry.Key);
+					prizeName = entry.Key;
 					foreach (int entry2 in GameManager.Instance._gameData.powerups[entry.Key].bundleRandomWeight)
 					{
 						bundleRandom += entry2;
@@ -454,7 +454,7 @@ public class GashaManager : MonoBehaviour
 			{
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
-					prizeName = string.Copy(entry.Key);
+					prizeName = entry.Key;
 					GameManager.Instance._playerData.myTurrets[entry.Key].locked = false;
 					break;
 				}
@@ -475,7 +475,7 @@ public class GashaManager : MonoBehaviour
 			{
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
-					prizeName = string.Copy(entry.Key);
+					prizeName = entry.Key;
 					amount = entry.Value.winnableAmounts[UnityEngine.Random.Range(0, entry.Value.winnableAmounts.Count)];
 					GameManager.Instance._playerData.myPrizes[entry.Key].locked = false;
 					GameManager.Instance._playerData.myPrizes[entry.Key].amount += amount;
@@ -498,7 +498,7 @@ public class GashaManager : MonoBehaviour
 			{
 				if (hasBundleIndex < entry.Value.randomWeight)
 				{
-					prizeName = string.Copy(entry.Key);
+					prizeName = entry.Key;
 					GameManager.Instance._playerData.myBackgrounds[entry.Key].locked = false;
 					break;
 				}

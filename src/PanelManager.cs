@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System.Collections.Generic;
 
 public class PanelManager : MonoBehaviour
 {
@@ -47,8 +46,6 @@ public class PanelManager : MonoBehaviour
     public GameObject shieldAmount;
     public Sprite powerupLock;
     public bool retrying;
-
-    private static Dictionary<string, int> qa;
 
     void Start()
     {

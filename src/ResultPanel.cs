@@ -193,7 +193,7 @@ public class ResultPanel : MonoBehaviour
 
             SocialMediaManager.Instance.SocialCitySavior();
 
-			string levelId = string.Copy(GameManager.Instance.GetLevel());
+			string levelId = GameManager.Instance.GetLevel();
             if (GameManager.Instance.GetLevel() == "Tutorial2")
             {
                 WorldMapButton.SetActive(true);
@@ -477,7 +477,7 @@ public class ResultPanel : MonoBehaviour
             GameManager.Instance.Reset();
             if (hasWon)
             {
-				string levelId = string.Copy(GameManager.Instance.GetLevel());
+				string levelId = GameManager.Instance.GetLevel();
 				if (GameManager.Instance._gameData.cities[levelId].unlocksCity != "none")
 				{
 					GameManager.Instance.SetLevel(GameManager.Instance._gameData.cities[levelId].unlocksCity);

@@ -48,7 +48,7 @@ public class SlimeExplosion : MonoBehaviour
                 }
                 goldslime.GetComponent<GoldSlime>().Init(slimeKiller);
 
-                goldslime.transform.position = new Vector3(this.transform.position.x, this.transform.position.y , this.transform.position.z);
+                goldslime.transform.position = this.transform.position;
                 goldslime.transform.rotation = Quaternion.identity;
                 goldslime.SetActive(true);
                 if (GameManager.Instance.GetLevel() == "Tutorial2")

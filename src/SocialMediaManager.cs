@@ -25,10 +25,8 @@ public class SocialMediaManager : MonoBehaviour {
     public static SocialMediaManager Instance {
         get {
             if (_instance == null) {
-                if (_instance == null) {
-                    GameObject go = new GameObject("SocialMediaManager");
-                    _instance = go.AddComponent<SocialMediaManager>();
-                }
+                GameObject go = new GameObject("SocialMediaManager");
+                _instance = go.AddComponent<SocialMediaManager>();
             }
             return _instance;
         }
@@ -262,10 +260,9 @@ public class SocialMediaManager : MonoBehaviour {
            
             return;
         }
-        PlayerData loadGame = new PlayerData();
         // The decoding must match the encoding MainManager.ToBytes uses, or the JSON will not
         // parse.
-        loadGame = Newtonsoft.Json.JsonConvert.DeserializeObject<PlayerData>(Encoding.Default.GetString(cloudData));
+        PlayerData loadGame = Newtonsoft.Json.JsonConvert.DeserializeObject<PlayerData>(Encoding.Default.GetString(cloudData));
         if (loadGame != null)
         {
             if (GameManager.Instance._playerData.version != loadGame.version)
