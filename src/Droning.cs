@@ -7,10 +7,10 @@ public class Droning : MonoBehaviour
 	{ 
 		PowerUpsManager.Instance.DroneAnimationDone();
 		GameManager.Instance.frozen = false;
-		GameObject gift = ObjectPools.Instance.GetPooledObject("Drone");
-		// No pooled drone available: the gift is skipped, but unfreezing above already happened.
-		if (gift == null) return;
-		gift.SetActive(true);
+		GameObject drone = ObjectPools.Instance.GetPooledObject("Drone");
+		// No pooled drone available: none flies, but the unfreezing above already happened.
+		if (drone == null) return;
+		drone.SetActive(true);
 	}
 	public void DroneSound()
 	{

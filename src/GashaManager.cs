@@ -108,7 +108,7 @@ public class GashaManager : MonoBehaviour
 
 		string prizeName = null;
 		int bundleIndex = 0;
-		int hasBundleIndex = 0;
+		int prizeRoll = 0;
 		int bundleRoll = 0;
 		int amount = 0;
 		int catIndex = 0;
@@ -120,11 +120,11 @@ public class GashaManager : MonoBehaviour
 			{
 				bundleTotalWeight += entry.Value.randomWeight;
 			}
-			hasBundleIndex = UnityEngine.Random.Range(0, bundleTotalWeight);
+			prizeRoll = UnityEngine.Random.Range(0, bundleTotalWeight);
 
 			foreach (KeyValuePair<string, BuildingData> entry in GameManager.Instance._gameData.buildings)
 			{
-				if (hasBundleIndex < entry.Value.randomWeight)
+				if (prizeRoll < entry.Value.randomWeight)
 				{
 					prizeName = entry.Key;
 					Debug.Log("PRIZE is: " + prizeName);
@@ -136,7 +136,7 @@ public class GashaManager : MonoBehaviour
 
 					break;
 				}
-				hasBundleIndex -= entry.Value.randomWeight;
+				prizeRoll -= entry.Value.randomWeight;
 			}
 			Debug.Log("PRIZE is: " + prizeName);
 		}
@@ -147,11 +147,11 @@ public class GashaManager : MonoBehaviour
 			{
 				bundleTotalWeight += entry.Value.randomWeight;
 			}
-			hasBundleIndex = UnityEngine.Random.Range(0, bundleTotalWeight);
+			prizeRoll = UnityEngine.Random.Range(0, bundleTotalWeight);
 
 			foreach (KeyValuePair<string, CityData> entry in GameManager.Instance._gameData.cities)
 			{
-				if (hasBundleIndex < entry.Value.randomWeight)
+				if (prizeRoll < entry.Value.randomWeight)
 				{
 					prizeName = entry.Key;
 					Debug.Log("PRIZE is: " + prizeName);
@@ -164,7 +164,7 @@ public class GashaManager : MonoBehaviour
 					MapPanelManager.Instance.RevealSecretLevel();
 					break;
 				}
-				hasBundleIndex -= entry.Value.randomWeight;
+				prizeRoll -= entry.Value.randomWeight;
 			}
 			Debug.Log("PRIZE is: " + prizeName);
 		}
@@ -175,11 +175,11 @@ public class GashaManager : MonoBehaviour
 			{
 				bundleTotalWeight += entry.Value.randomWeight;
 			}
-			hasBundleIndex = UnityEngine.Random.Range(0, bundleTotalWeight);
+			prizeRoll = UnityEngine.Random.Range(0, bundleTotalWeight);
 
 			foreach (KeyValuePair<string, PowerupData> entry in GameManager.Instance._gameData.powerups)
 			{
-				if (hasBundleIndex < entry.Value.randomWeight)
+				if (prizeRoll < entry.Value.randomWeight)
 				{
 					prizeName = entry.Key;
 					foreach (int entry2 in GameManager.Instance._gameData.powerups[entry.Key].bundleRandomWeight)
@@ -200,7 +200,7 @@ public class GashaManager : MonoBehaviour
 					}
 					break;
 				}
-				hasBundleIndex -= entry.Value.randomWeight;
+				prizeRoll -= entry.Value.randomWeight;
 			}
 			Debug.Log("PRIZE is: " + amount + " " + prizeName);
 		}
@@ -211,17 +211,17 @@ public class GashaManager : MonoBehaviour
 			{
 				bundleTotalWeight += entry.Value.randomWeight;
 			}
-			hasBundleIndex = UnityEngine.Random.Range(0, bundleTotalWeight);
+			prizeRoll = UnityEngine.Random.Range(0, bundleTotalWeight);
 
 			foreach (KeyValuePair<string, TurretData> entry in GameManager.Instance._gameData.turrets)
 			{
-				if (hasBundleIndex < entry.Value.randomWeight)
+				if (prizeRoll < entry.Value.randomWeight)
 				{
 					prizeName = entry.Key;
 					GameManager.Instance._playerData.myTurrets[entry.Key].locked = false;
 					break;
 				}
-				hasBundleIndex -= entry.Value.randomWeight;
+				prizeRoll -= entry.Value.randomWeight;
 			}
 			Debug.Log("PRIZE is: " + prizeName);
 		}
@@ -232,11 +232,11 @@ public class GashaManager : MonoBehaviour
 			{
 				bundleTotalWeight += entry.Value.randomWeight;
 			}
-			hasBundleIndex = UnityEngine.Random.Range(0, bundleTotalWeight);
+			prizeRoll = UnityEngine.Random.Range(0, bundleTotalWeight);
 
 			foreach (KeyValuePair<string, PrizeData> entry in GameManager.Instance._gameData.prizes)
 			{
-				if (hasBundleIndex < entry.Value.randomWeight)
+				if (prizeRoll < entry.Value.randomWeight)
 				{
 					prizeName = entry.Key;
 					bundleIndex = UnityEngine.Random.Range(0, entry.Value.winnableAmounts.Count);
@@ -245,7 +245,7 @@ public class GashaManager : MonoBehaviour
 					GameManager.Instance._playerData.myPrizes[entry.Key].amount += amount;
 					break;
 				}
-				hasBundleIndex -= entry.Value.randomWeight;
+				prizeRoll -= entry.Value.randomWeight;
 			}
 			Debug.Log("PRIZE is: " + amount + " " + prizeName);
 		}
@@ -256,17 +256,17 @@ public class GashaManager : MonoBehaviour
 			{
 				bundleTotalWeight += entry.Value.randomWeight;
 			}
-			hasBundleIndex = UnityEngine.Random.Range(0, bundleTotalWeight);
+			prizeRoll = UnityEngine.Random.Range(0, bundleTotalWeight);
 
 			foreach (KeyValuePair<string, BackgroundData> entry in GameManager.Instance._gameData.backgrounds)
 			{
-				if (hasBundleIndex < entry.Value.randomWeight)
+				if (prizeRoll < entry.Value.randomWeight)
 				{
 					prizeName = entry.Key;
 					GameManager.Instance._playerData.myBackgrounds[entry.Key].locked = false;
 					break;
 				}
-				hasBundleIndex -= entry.Value.randomWeight;
+				prizeRoll -= entry.Value.randomWeight;
 			}
 			Debug.Log("PRIZE is: " + prizeName);
 		}
@@ -319,7 +319,7 @@ public class GashaManager : MonoBehaviour
 
 		string prizeName = null;
 		int bundleIndex = 0;
-		int hasBundleIndex = 0;
+		int prizeRoll = 0;
 		int bundleRoll = 0;
 		int amount = 0;
 		int catIndex = 0;
@@ -331,7 +331,7 @@ public class GashaManager : MonoBehaviour
 			{
 				bundleTotalWeight += entry.Value.randomWeight;
 			}
-			hasBundleIndex = UnityEngine.Random.Range(0, bundleTotalWeight);
+			prizeRoll = UnityEngine.Random.Range(0, bundleTotalWeight);
 
 			foreach (KeyValuePair<string, PlayerBuildingData> entry in GameManager.Instance._playerData.myBuildings)
 			{
@@ -353,13 +353,13 @@ public class GashaManager : MonoBehaviour
 			{
 				foreach (KeyValuePair<string, BuildingData> entry in GameManager.Instance._gameData.buildings)
 				{
-					if (hasBundleIndex < entry.Value.randomWeight)
+					if (prizeRoll < entry.Value.randomWeight)
 					{
 						prizeName = entry.Key;
 						isDuplicate = true;
 						break;
 					}
-					hasBundleIndex -= entry.Value.randomWeight;
+					prizeRoll -= entry.Value.randomWeight;
 				}
 			}
 			Debug.Log("PRIZE is: " + prizeName);
@@ -371,7 +371,7 @@ public class GashaManager : MonoBehaviour
 			{
 				bundleTotalWeight += entry.Value.randomWeight;
 			}
-			hasBundleIndex = UnityEngine.Random.Range(0, bundleTotalWeight);
+			prizeRoll = UnityEngine.Random.Range(0, bundleTotalWeight);
 
 			foreach (KeyValuePair<string, PlayerCityData> entry in GameManager.Instance._playerData.myCities)
 			{
@@ -394,13 +394,13 @@ public class GashaManager : MonoBehaviour
 			{
 				foreach (KeyValuePair<string, CityData> entry in GameManager.Instance._gameData.cities)
 				{
-					if (hasBundleIndex < entry.Value.randomWeight)
+					if (prizeRoll < entry.Value.randomWeight)
 					{
 						prizeName = entry.Key;
 						isDuplicate = true;
 						break;
 					}
-					hasBundleIndex -= entry.Value.randomWeight;
+					prizeRoll -= entry.Value.randomWeight;
 				}
 			}
 			Debug.Log("PRIZE is: " + prizeName);
@@ -412,11 +412,11 @@ public class GashaManager : MonoBehaviour
 			{
 				bundleTotalWeight += entry.Value.randomWeight;
 			}
-			hasBundleIndex = UnityEngine.Random.Range(0, bundleTotalWeight);
+			prizeRoll = UnityEngine.Random.Range(0, bundleTotalWeight);
 
 			foreach (KeyValuePair<string, PowerupData> entry in GameManager.Instance._gameData.powerups)
 			{
-				if (hasBundleIndex < entry.Value.randomWeight)
+				if (prizeRoll < entry.Value.randomWeight)
 				{
 					prizeName = entry.Key;
 					foreach (int entry2 in GameManager.Instance._gameData.powerups[entry.Key].bundleRandomWeight)
@@ -437,7 +437,7 @@ public class GashaManager : MonoBehaviour
 					}
 					break;
 				}
-				hasBundleIndex -= entry.Value.randomWeight;
+				prizeRoll -= entry.Value.randomWeight;
 			}
 			Debug.Log("PRIZE is: " + amount + " " + prizeName);
 		}
@@ -448,17 +448,17 @@ public class GashaManager : MonoBehaviour
 			{
 				bundleTotalWeight += entry.Value.randomWeight;
 			}
-			hasBundleIndex = UnityEngine.Random.Range(0, bundleTotalWeight);
+			prizeRoll = UnityEngine.Random.Range(0, bundleTotalWeight);
 
 			foreach (KeyValuePair<string, TurretData> entry in GameManager.Instance._gameData.turrets)
 			{
-				if (hasBundleIndex < entry.Value.randomWeight)
+				if (prizeRoll < entry.Value.randomWeight)
 				{
 					prizeName = entry.Key;
 					GameManager.Instance._playerData.myTurrets[entry.Key].locked = false;
 					break;
 				}
-				hasBundleIndex -= entry.Value.randomWeight;
+				prizeRoll -= entry.Value.randomWeight;
 			}
 			Debug.Log("PRIZE is: " + prizeName);
 		}
@@ -469,11 +469,11 @@ public class GashaManager : MonoBehaviour
 			{
 				bundleTotalWeight += entry.Value.randomWeight;
 			}
-			hasBundleIndex = UnityEngine.Random.Range(0, bundleTotalWeight);
+			prizeRoll = UnityEngine.Random.Range(0, bundleTotalWeight);
 
 			foreach (KeyValuePair<string, PrizeData> entry in GameManager.Instance._gameData.prizes)
 			{
-				if (hasBundleIndex < entry.Value.randomWeight)
+				if (prizeRoll < entry.Value.randomWeight)
 				{
 					prizeName = entry.Key;
 					amount = entry.Value.winnableAmounts[UnityEngine.Random.Range(0, entry.Value.winnableAmounts.Count)];
@@ -481,7 +481,7 @@ public class GashaManager : MonoBehaviour
 					GameManager.Instance._playerData.myPrizes[entry.Key].amount += amount;
 					break;
 				}
-				hasBundleIndex -= entry.Value.randomWeight;
+				prizeRoll -= entry.Value.randomWeight;
 			}
 			Debug.Log("PRIZE is: " + amount + " " + prizeName);
 		}
@@ -492,17 +492,17 @@ public class GashaManager : MonoBehaviour
 			{
 				bundleTotalWeight += entry.Value.randomWeight;
 			}
-			hasBundleIndex = UnityEngine.Random.Range(0, bundleTotalWeight);
+			prizeRoll = UnityEngine.Random.Range(0, bundleTotalWeight);
 
 			foreach (KeyValuePair<string, BackgroundData> entry in GameManager.Instance._gameData.backgrounds)
 			{
-				if (hasBundleIndex < entry.Value.randomWeight)
+				if (prizeRoll < entry.Value.randomWeight)
 				{
 					prizeName = entry.Key;
 					GameManager.Instance._playerData.myBackgrounds[entry.Key].locked = false;
 					break;
 				}
-				hasBundleIndex -= entry.Value.randomWeight;
+				prizeRoll -= entry.Value.randomWeight;
 			}
 			Debug.Log("PRIZE is: " + prizeName);
 		}

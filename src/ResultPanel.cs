@@ -275,19 +275,19 @@ public class ResultPanel : MonoBehaviour
             float t = pointAnimTimer / pointAnimDurationSec;
             currentScore = GameManager.Instance.slimesKilled * 5;
 
-            float t2 = Mathf.Lerp(savedDisplayedScore, currentScore, t);
+            float displayedScore = Mathf.Lerp(savedDisplayedScore, currentScore, t);
 
-            if (t2 < currentScore)
+            if (displayedScore < currentScore)
             {
-                totalScoreValue.text = t2.ToString("F0");
+                totalScoreValue.text = displayedScore.ToString("F0");
                 return;
             }
             else
             {
-                totalScoreValue.text = t2.ToString("F0");
+                totalScoreValue.text = displayedScore.ToString("F0");
 
                 pointAnimTimer = 0;
-                savedDisplayedScore = t2;
+                savedDisplayedScore = displayedScore;
                 currentScore += (GameManager.Instance.combo2 + GameManager.Instance.combo3 + GameManager.Instance.combo4) * 20;
                 slimeScoreAnimation = true;
             }
@@ -300,19 +300,19 @@ public class ResultPanel : MonoBehaviour
 
             float t = pointAnimTimer / pointAnimDurationSec;
 
-            float t2 = Mathf.Lerp(savedDisplayedScore, currentScore, t);
+            float displayedScore = Mathf.Lerp(savedDisplayedScore, currentScore, t);
 
-            if (t2 != currentScore)
+            if (displayedScore != currentScore)
             {
-                totalScoreValue.text = t2.ToString("F0");
+                totalScoreValue.text = displayedScore.ToString("F0");
                 return;
             }
             else
             {
-                totalScoreValue.text = t2.ToString("F0");
+                totalScoreValue.text = displayedScore.ToString("F0");
 
                 pointAnimTimer = 0;
-                savedDisplayedScore = t2;
+                savedDisplayedScore = displayedScore;
                 currentScore += GameManager.Instance.longestStreak * 10;
                 comboScoreAnimation = true;
             }
@@ -325,19 +325,19 @@ public class ResultPanel : MonoBehaviour
 
             float t = pointAnimTimer / pointAnimDurationSec;
 
-            float t2 = Mathf.Lerp(savedDisplayedScore, currentScore, t);
+            float displayedScore = Mathf.Lerp(savedDisplayedScore, currentScore, t);
 
-            if (t2 != currentScore)
+            if (displayedScore != currentScore)
             {
-                totalScoreValue.text = t2.ToString("F0");
+                totalScoreValue.text = displayedScore.ToString("F0");
                 return;
             }
             else
             {
-                totalScoreValue.text = t2.ToString("F0");
+                totalScoreValue.text = displayedScore.ToString("F0");
 
                 pointAnimTimer = 0;
-                savedDisplayedScore = t2;
+                savedDisplayedScore = displayedScore;
                 currentScore += GameManager.Instance.closeSaves * 50;
                 streaksScoreAnimation = true;
             }
@@ -350,19 +350,19 @@ public class ResultPanel : MonoBehaviour
 
             float t = pointAnimTimer / pointAnimDurationSec;
 
-            float t2 = Mathf.Lerp(savedDisplayedScore, currentScore, t);
+            float displayedScore = Mathf.Lerp(savedDisplayedScore, currentScore, t);
 
-            if (t2 != currentScore)
+            if (displayedScore != currentScore)
             {
-                totalScoreValue.text = t2.ToString("F0");
+                totalScoreValue.text = displayedScore.ToString("F0");
                 return;
             }
             else
             {
-                totalScoreValue.text = t2.ToString("F0");
+                totalScoreValue.text = displayedScore.ToString("F0");
 
                 pointAnimTimer = 0;
-                savedDisplayedScore = t2;
+                savedDisplayedScore = displayedScore;
 	           	if (hasWon) {
 					currentScore += LevelManager.Instance.buildingsInLevel.Count * 500; 
 				} else {
@@ -379,19 +379,19 @@ public class ResultPanel : MonoBehaviour
 
             float t = pointAnimTimer / pointAnimDurationSec;
 
-            float t2 = Mathf.Lerp(savedDisplayedScore, currentScore, t);
+            float displayedScore = Mathf.Lerp(savedDisplayedScore, currentScore, t);
 
-            if (t2 != currentScore)
+            if (displayedScore != currentScore)
             {
-                totalScoreValue.text = t2.ToString("F0");
+                totalScoreValue.text = displayedScore.ToString("F0");
                 return;
             }
             else
             {
-                totalScoreValue.text = t2.ToString("F0");
+                totalScoreValue.text = displayedScore.ToString("F0");
 
                 pointAnimTimer = 0;
-                savedDisplayedScore = t2;
+                savedDisplayedScore = displayedScore;
 
                 buildingSavedScoreAnimation = true;
 
