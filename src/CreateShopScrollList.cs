@@ -367,7 +367,7 @@ public class CreateShopScrollList : MonoBehaviour
     /// <param name="index"></param>
 	public void PopulateWeaponPreview(int index)
     {
-        RestAnimations();
+        ResetAnimations();
         WeaponPanel.SetActive (true);
         CityPanel.SetActive (false);
 
@@ -487,7 +487,7 @@ public class CreateShopScrollList : MonoBehaviour
     //To buy a weapon in exchange for gold, first confirm it.
     public void OpenConfirmationPanel(int powerupBundleIndex)
     {
-        RestAnimations();
+        ResetAnimations();
         powerupBundleSelected = powerupBundleIndex;
         confirmationPanel.SetActive(true);
         saleDetails.text = string.Format(LanguageManager.Instance.GetText("DoYouWantToBuy"), 
@@ -586,7 +586,7 @@ public class CreateShopScrollList : MonoBehaviour
     /// <param name="powerupBundleIndex"></param>
     public void PurchaseWeaponCash(int powerupBundleIndex)
     {
-        RestAnimations();
+        ResetAnimations();
         purchasing = true;
         MainManager.Instance.softLoadingPanel.SetActive(true);
         iapManager.BuyConsumable(GameManager.Instance._gameData.powerups[WeaponList[powerupSelected].name].storeName[powerupBundleIndex]);
@@ -715,7 +715,7 @@ public class CreateShopScrollList : MonoBehaviour
 	/// </summary>
 	void ResetList()
     {
-        RestAnimations();
+        ResetAnimations();
         //delete items in scrollcontent
 		foreach (Transform child in selectContentPanel.transform) {
 			Destroy(child.gameObject);
@@ -735,9 +735,9 @@ public class CreateShopScrollList : MonoBehaviour
     }
 
     /// <summary>
-    /// Rest the animations for weapons.
+    /// Reset the animations for weapons.
     /// </summary>
-    void RestAnimations()
+    void ResetAnimations()
     {
         productPurchased.SetActive(false);
         weapon1Burst.SetActive(false);
