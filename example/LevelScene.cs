@@ -127,11 +127,11 @@ static class LevelScene
 		drone.blastRadius = SceneValues.DroneBlastRadius;
 		drone.height = SceneValues.DroneHeight;
 		drone.gameObject.AddComponent<SpriteRenderer>();
-		Pool(pools, drone.gameObject, SceneValues.Gifts);
+		Pool(pools, drone.gameObject, SceneValues.DronesAndShields);
 		Shield shield = Host.Add<Shield>("Shield");
 		shield.duration = SceneValues.ShieldTime;
 		shield.gameObject.AddComponent<SpriteRenderer>();
-		Pool(pools, shield.gameObject, SceneValues.Gifts);
+		Pool(pools, shield.gameObject, SceneValues.DronesAndShields);
 	}
 
 	static GameObject Hidden(string name, GameObject parent)

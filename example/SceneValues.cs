@@ -26,7 +26,7 @@ static class SceneValues
 	public const int Slimes = SlimesPerWave;
 	public const int Explosions = 10;
 	public const int GoldSlimes = 3;
-	public const int Gifts = 3;
+	public const int DronesAndShields = 3;
 
 	// Infinite results show a slime a wave up to 9, and one a ten waves
 	public const int ResultSlimes = 18;

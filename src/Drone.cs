@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The drone power-up's gift: flies across the screen over the city and blasts the slimes it
+/// The drone power-up: flies across the screen over the city and blasts the slimes it
 /// reaches, until it leaves the screen.
 /// </summary>
 public class Drone : MonoBehaviour

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The shield power-up's gift: stands on a standing building for a while, and bites do that
+/// The shield power-up: stands on a standing building for a while, and bites do that
 /// building no damage while it stands.
 /// </summary>
 public class Shield : MonoBehaviour
